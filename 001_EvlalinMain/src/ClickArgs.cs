@@ -1,0 +1,64 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Input.Touch;
+
+namespace Evlalin.Main
+{
+    /// <summary>
+    /// One pointer sample from either the mouse or a touch. It carries both the raw position and
+    /// the position scaled by the layer.
+    /// </summary>
+    public class ClickArgs
+    {
+        public Vector2 Location { get; set; }
+        public Vector2 NativeLocation { get; set; }
+        public GameTime GameTime { get; set; }
+
+        public TouchLocationState TouchState { get; set; }
+        /// <summary>
+        /// For the mouse this is 1 while the left button is down and 0 otherwise.
+        /// </summary>
+        public float Presure { get; set; }
+
+        /// <summary>
+        /// Set by the caller after parsing. Both Parse methods leave it null.
+        /// </summary>
+        public ClickArgs Previous { get; set; }
+
+        /// <summary>
+        /// Location is the raw touch position. NativeLocation is each axis truncated to int and
+        /// then multiplied by the layer's Scale, with no offset added.
+        /// </summary>
+        public static ClickArgs Parse(TouchLocation touch, IEvlalinLayer engine)
+        {
+            ClickArgs rtn;
+            rtn = new ClickArgs()
+            {
+                Location = touch.Position,
+                NativeLocation = new Vector2(engine.ConvertHorizontalNativePixelToScreen((int)touch.Position.X), engine.ConvertVerticalNativePixelToScreen((int)touch.Position.Y)),
+                TouchState = touch.State,
+                Presure = touch.Pressure,
+                Previous = null
+            };
+            return rtn;
+        }
+
+        /// <summary>
+        /// A mouse with the left button down maps to Pressed and any other state maps to Released.
+        /// Moved never occurs here.
+        /// </summary>
+        public static ClickArgs Parse(MouseState state, IEvlalinLayer engine)
+        {
+            ClickArgs rtn;
+            rtn = new ClickArgs()
+            {
+                Location = state.Position.ToVector2(),
+                NativeLocation = new Vector2(engine.ConvertHorizontalNativePixelToScreen(state.Position.X), engine.ConvertVerticalNativePixelToScreen(state.Position.Y)),
+                TouchState = state.LeftButton == ButtonState.Pressed ? TouchLocationState.Pressed : TouchLocationState.Released,
+                Presure = state.LeftButton == ButtonState.Pressed ? 1 : 0,
+                Previous = null
+            };
+            return rtn;
+        }
+    }
+}

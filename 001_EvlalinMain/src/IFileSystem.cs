@@ -1,0 +1,9 @@
+using System.IO;
+
+namespace Evlalin.Main
+{
+    public interface IFileSystem
+    {
+        Stream GetFileStream(string path);
+    }
+}

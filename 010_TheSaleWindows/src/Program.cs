@@ -1,0 +1,24 @@
+using System;
+
+namespace TheSale.Windows
+{
+    /// <summary>
+    /// Starts the game with a single-threaded apartment, as the window host on Windows requires.
+    /// </summary>
+    public static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            // Disposing the game after Run returns releases the graphics device and the loaded
+            // content.
+            using (Game1 game = new Game1())
+            {
+                game.Run();
+            }
+        }
+    }
+}
