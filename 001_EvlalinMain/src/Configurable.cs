@@ -1,5 +1,4 @@
 using Evlalin.Main.Audio;
-using Evlalin.Main.Components;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;

@@ -30,6 +30,10 @@ namespace Evlalin.Main
         /// </summary>
         public bool DetachedFromParent { get; set; } = false;
         /// <summary>
+        /// Raised once this object has been destroyed.
+        /// </summary>
+        public event DestroyEvent OnDestroy;
+        /// <summary>
         /// The engine itself.
         /// </summary>
         protected IEvlalinLayer _engine;
@@ -464,6 +468,7 @@ namespace Evlalin.Main
             _engine.OnUpdate -= SystemUpdate;
             _engine.OnMessage -= SystemMessage;
             Running = false;
+            OnDestroy?.Invoke();
         }
         #endregion
         

@@ -163,6 +163,10 @@ namespace Evlalin.Main
 
             return objs.ToArray();
         }
+        public IComponent[] FindComponentsOfType<T>()
+        {
+            return _objectList.SelectMany(x => x.Components.Where(c => c is T)).ToArray();
+        }
         #endregion
         #region Component Setup
         public int GetPoolSize<T>()

@@ -1,6 +1,6 @@
 using Evlalin.Main;
-using Evlalin.Menus;
-using Evlalin.Menus.CommandMenus;
+using Evlalin.Main.Menus;
+using Evlalin.Main.Menus.CommandMenus;
 using Microsoft.Xna.Framework;
 using System;
 using System.Collections.Generic;
@@ -429,7 +429,7 @@ namespace Evlalin.Dialog
             pb.Total = optionTime;
             pb.FastSetValue(optionTime);
 
-            _cmdWin.AddChild(pb);
+            _cmdWin.AddChild((IGameObject)pb);
         }
 
         /// <summary>

@@ -55,7 +55,7 @@ namespace Evlalin.Isometric
                                 mapping.Add("Width", _tileSize);
                                 mapping.Add("Height", _tileSize);
                                 mapping.Add("Texture", val);
-                                _engine.Factory.CreateComponent(mapping, this);
+                                AddChild(_engine.Factory.CreateObject<IsoTile>(mapping));
                             }
                         }
 

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework.Graphics;
 using Evlalin.Main.Audio;
 using Evlalin.Main;
-using Evlalin.Menus;
-using Evlalin.Playback;
+using Evlalin.Main.Menus;
+using Evlalin.Main.Playback;
 using Evlalin.Dialog;
 using Microsoft.Xna.Framework;
 

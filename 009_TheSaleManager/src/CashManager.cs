@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Evlalin.Main;
-using Evlalin.Menus.Components;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;

@@ -7,10 +7,10 @@ using Evlalin.Main;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Evlalin.Playback;
+using Evlalin.Main.Playback;
 
-using Evlalin.Menus;
-using Evlalin.Playback.Media;
+using Evlalin.Main.Menus;
+using Evlalin.Main.Playback.Media;
 using Evlalin.Physics;
 using Evlalin.Physics.Components;
 using System.Diagnostics;

@@ -1,4 +1,4 @@
-using Evlalin.Playback.Media;
+using Evlalin.Main.Playback.Media;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -6,8 +6,8 @@ using Evlalin.Main;
 using Microsoft.Xna.Framework.Input.Touch;
 
 using Microsoft.Xna.Framework.Input;
-using Evlalin.Menus;
-using Evlalin.Playback;
+using Evlalin.Main.Menus;
+using Evlalin.Main.Playback;
 using Evlalin.Dialog;
 using Evlalin.Isometric;
 using Evlalin.Physics;
@@ -52,8 +52,8 @@ namespace TheSale.Manager
             FileSystem = _options.FileSystem;
             Factory = new GameObjectFactory(this);
             Factory.RegisterTypes<Evlalin.Main.GameObject>();
-            Factory.RegisterTypes<Evlalin.Menus.IMenuItem>();
-            Factory.RegisterTypes<Evlalin.Playback.IMediaPlayer>();
+            Factory.RegisterTypes<Evlalin.Main.Menus.IMenuItem>();
+            Factory.RegisterTypes<Evlalin.Main.Playback.IMediaPlayer>();
             Factory.RegisterTypes<Evlalin.Dialog.IDialogManager>();
             Factory.RegisterTypes<Evlalin.Isometric.IIsoTile>();
             Factory.RegisterTypes<Evlalin.Physics.IPhysicsWorld>();

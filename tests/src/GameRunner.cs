@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Evlalin.Tests
+{
+    /// <summary>
+    /// Runs a game's own Game1 from the folder that holds its data files, as its start command
+    /// does, one frame at a time.
+    /// </summary>
+    public static class GameRunner
+    {
+        public static string RepoRoot
+        {
+            get
+            {
+                var dir = new DirectoryInfo(AppContext.BaseDirectory);
+                while (!File.Exists(Path.Combine(dir.FullName, "Directory.Build.props")))
+                    dir = dir.Parent;
+                return dir.FullName;
+            }
+        }
+
+        public static T Start<T>(string gameFolder, Func<T> create) where T : Game
+        {
+            Directory.SetCurrentDirectory(Path.Combine(RepoRoot, gameFolder));
+            var game = create();
+            game.RunOneFrame();
+            return game;
+        }
+
+        public static void Frames(Game game, int count)
+        {
+            for (int i = 0; i < count; i++)
+                game.RunOneFrame();
+        }
+    }
+}
