@@ -406,9 +406,9 @@ namespace Evlalin.Dialog
             args.Add("GoodTexture", "Green");
             args.Add("WarningTexture", "Orange");
             args.Add("CriticalTexture", "Red");
-            args.Add("LowGoodPercent", 67);
-            args.Add("LowWarningPercent", 33);
-            args.Add("LowCriticalPercent", 0);
+            args.Add("LowGoodPercent", 67f);
+            args.Add("LowWarningPercent", 33f);
+            args.Add("LowCriticalPercent", 0f);
             // Step and the three percent bands configure the bar. At 67% or above it uses
             // GoodTexture, and below 33% it uses CriticalTexture.
             args.Add("Step", "1000");

@@ -219,7 +219,7 @@ namespace TheSale.Manager
                 // "Rude", and an ordinary door close otherwise.
                 if (msgArgs.Args.ContainsKey("Result") &&
                     (string)msgArgs.Args["Result"] == "Sale")
-                    _engine.SoundBank.PlaySound("SFX\\209578__soundmaker01__cash-register-purchase_CC0");
+                    _engine.SoundBank.PlaySound("SFX\\209578__sampleuser__cash-register-purchase_CC0");
                 else if (msgArgs.Args.ContainsKey("Result") &&
                     (string)msgArgs.Args["Result"] == "Rude")
                     _engine.SoundBank.PlaySound(_doorCloseRudeSounds[rnd.Next(0, _doorCloseRudeSounds.Length)]);

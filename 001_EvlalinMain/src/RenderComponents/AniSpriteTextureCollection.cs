@@ -156,6 +156,8 @@ namespace Evlalin.Main.RenderComponents
 			_curFrame = 0;
 			// At least one texture arg is required, because First throws on an empty list.
 			_curAnimation = _animations.First();
+			_frameDuration = 1 / _curAnimation.FrameRate;
+			_loop = _curAnimation.Loop;
 			_drawRec = _layer.ConvertNativeToScreen(new Rectangle(GameObject.X, GameObject.Y, GameObject.Width, GameObject.Height));
 			_spriteDrawArgs = new SpriteDrawArgs
 			{
