@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -29,6 +30,18 @@ namespace Evlalin.Tests
             Directory.SetCurrentDirectory(Path.Combine(RepoRoot, gameFolder));
             var game = create();
             game.RunOneFrame();
+            return game;
+        }
+
+        /// <summary>
+        /// Sets the game up as its first frame does (device, Initialize, LoadContent) without
+        /// running an Update, so the caller can watch from the first message on.
+        /// </summary>
+        public static T Initialize<T>(string gameFolder, Func<T> create) where T : Game
+        {
+            Directory.SetCurrentDirectory(Path.Combine(RepoRoot, gameFolder));
+            var game = create();
+            typeof(Game).GetMethod("DoInitialize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game, null);
             return game;
         }
 

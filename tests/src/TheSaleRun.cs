@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Evlalin.Main;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using TheSale.Manager;
+using TheSale.Windows;
+
+namespace Evlalin.Tests
+{
+    /// <summary>
+    /// Starts 010's Game1 on a copy of its shipped data files, then drives its Update and Draw with
+    /// game time that advances a fixed step a frame, and its keyboard through the key list that
+    /// the platform fills from key events.
+    /// </summary>
+    public sealed class TheSaleRun : IDisposable
+    {
+        public Game1 Game { get; private set; }
+        public TheSaleManager Manager { get; private set; }
+        public List<MessageArgs> Messages { get; } = new List<MessageArgs>();
+        public TimeSpan Time { get; private set; }
+        public SoundLog Sounds { get; private set; }
+
+        private static List<Keys> _keys
+        {
+            get { return (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
+        }
+
+        public TheSaleRun(params (string from, string to)[] dataChanges)
+        {
+            var source = Path.Combine(GameRunner.RepoRoot, "010_TheSaleWindows");
+            var dir = Directory.CreateTempSubdirectory("thesale").FullName;
+            foreach (var file in new[] { "GameObjects.json", "GameObjectConfigs.json", "Road.tmx", "Road.tsx" })
+            {
+                var text = File.ReadAllText(Path.Combine(source, file));
+                foreach (var change in dataChanges)
+                    text = text.Replace(change.from, change.to);
+                File.WriteAllText(Path.Combine(dir, file), text);
+            }
+            Game = GameRunner.Initialize(dir, () => new Game1());
+            _keys.Clear();
+            Manager = (TheSaleManager)typeof(Game1).GetField("_manager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+            Manager.OnMessage += Messages.Add;
+            Sounds = new SoundLog(Manager.SoundBank);
+            typeof(EvlalinLayer).GetProperty("SoundBank").SetValue(Manager, Sounds);
+            Time = TimeSpan.FromSeconds(1);
+        }
+
+        public IGameObject Find(string name)
+        {
+            return Manager.Factory.FindGameObjectByName(name);
+        }
+
+        public void Frames(int count, int stepMs = 50)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                Time += TimeSpan.FromMilliseconds(stepMs);
+                var gameTime = new GameTime(Time, TimeSpan.FromMilliseconds(stepMs));
+                // The platform's event pump, as its run loop calls it before each frame.
+                var platform = typeof(Microsoft.Xna.Framework.Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+                platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(platform, null);
+                Invoke("Update", gameTime);
+                Invoke("Draw", gameTime);
+                typeof(Microsoft.Xna.Framework.Game).GetMethod("EndDraw", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Game, null);
+            }
+        }
+
+        /// <summary>
+        /// Runs frames until a message with the title has arrived since message number since
+        /// (by default, from now on), and returns it.
+        /// </summary>
+        public MessageArgs RunUntil(string title, int maxFrames = 2000, int stepMs = 50, int sleepMs = 0, int? since = null)
+        {
+            var seen = since ?? Messages.Count;
+            for (int i = 0; i <= maxFrames; i++)
+            {
+                var msg = Messages.Skip(seen).FirstOrDefault(m => m.Title == title);
+                if (msg != null)
+                    return msg;
+                System.Threading.Thread.Sleep(sleepMs);
+                Frames(1, stepMs);
+            }
+            throw new TimeoutException("No message " + title);
+        }
+
+        public void Hold(Keys key)
+        {
+            _keys.Add(key);
+        }
+
+        public void Release(Keys key)
+        {
+            _keys.Remove(key);
+        }
+
+        /// <summary>
+        /// Presses the left mouse button at a point of the window for a few frames, through the
+        /// display server, so the game reads it as a player's click.
+        /// </summary>
+        public void Click(Point point)
+        {
+            var bounds = Game.Window.ClientBounds;
+            Xdotool(string.Format("mousemove {0} {1} mousedown 1", bounds.X + point.X, bounds.Y + point.Y));
+            Frames(3);
+            Xdotool("mouseup 1");
+            Frames(1);
+        }
+
+        private static void Xdotool(string args)
+        {
+            System.Diagnostics.Process.Start("xdotool", args).WaitForExit();
+        }
+
+        private void Invoke(string method, GameTime gameTime)
+        {
+            typeof(Game1).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Game, new object[] { gameTime });
+        }
+
+        public void Dispose()
+        {
+            _keys.Clear();
+            Game.Exit();
+        }
+    }
+}
