@@ -31,7 +31,7 @@ namespace Evlalin.Tests
             return obj.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
         }
 
-        private static string Hud(TheSaleRun run, string name)
+        private static string Hud(GameRun run, string name)
         {
             return ((TextWatcherMenuItem)run.Find(name)).Text;
         }
@@ -42,9 +42,9 @@ namespace Evlalin.Tests
             return ((AniSpriteTextureCollection.AnimationDesc)Field(sprite, "_curAnimation")).Name;
         }
 
-        private static TheSaleRun Play(params (string, string)[] dataChanges)
+        private static GameRun Play(params (string, string)[] dataChanges)
         {
-            var run = new TheSaleRun(dataChanges);
+            var run = new GameRun("010_TheSaleWindows", () => new Game1(), dataChanges);
             run.RunUntil("PlaylistFinished");
             run.Frames(2);
             return run;
@@ -53,7 +53,7 @@ namespace Evlalin.Tests
         /// <summary>
         /// Puts the player in front of house n's door and knocks.
         /// </summary>
-        private static MessageArgs Knock(TheSaleRun run, int house)
+        private static MessageArgs Knock(GameRun run, int house)
         {
             var door = run.Find("house" + house + "TriggerArea");
             var collider = (ColliderComponent)run.Find("OldMan").FindComponentByType<ColliderComponent>().First();
@@ -65,21 +65,21 @@ namespace Evlalin.Tests
             return start;
         }
 
-        private static SelectableTextMenuItem[] Options(TheSaleRun run)
+        private static SelectableTextMenuItem[] Options(GameRun run)
         {
             run.RunUntil(DialogManager.MSG_TITLE_OptionTime);
-            var menu = run.Manager.Factory.FindGameObjectsByType<VerticalCommandMenu>().Single(m => m.Running);
+            var menu = run.Layer.Factory.FindGameObjectsByType<VerticalCommandMenu>().Single(m => m.Running);
             return menu.GetChildren().OfType<SelectableTextMenuItem>().ToArray();
         }
 
-        private static void Choose(TheSaleRun run, SelectableTextMenuItem option)
+        private static void Choose(GameRun run, SelectableTextMenuItem option)
         {
-            var camera = run.Manager.Camera.Position;
+            var camera = run.Layer.Camera.Position;
             run.Frames(8);
             run.Click(new Point(option.X - (int)camera.X + 4, option.Y - (int)camera.Y + 4));
         }
 
-        private static string[] ReadText(TheSaleRun run)
+        private static string[] ReadText(GameRun run)
         {
             return run.Find("ReadBox").GetChildren().OfType<TextMenuItem>().Select(l => l.Text).Where(t => t != "").ToArray();
         }
@@ -87,14 +87,14 @@ namespace Evlalin.Tests
         [Fact]
         public void StartPlaysTheOpeningSlidesThenTheFirstDay()
         {
-            using (var run = new TheSaleRun())
+            using (var run = new GameRun("010_TheSaleWindows", () => new Game1()))
             {
                 run.Frames(1);
                 var start = run.Messages.First(m => m.Title == "PlaybackStart");
                 var playlist = (IPlaylist)start.Args["Playlist"];
                 Assert.Equal(3, playlist.Media.Count);
-                Assert.Equal("Muisc\\PurplePlanet_UpYourStreet", run.Manager.SoundBank.CurrentMusicTrack());
-                Assert.True(run.Manager.SoundBank.IsMusicPlaying());
+                Assert.Equal("Muisc\\PurplePlanet_UpYourStreet", run.Layer.SoundBank.CurrentMusicTrack());
+                Assert.True(run.Layer.SoundBank.IsMusicPlaying());
 
                 var before = run.Time;
                 run.RunUntil("PlaylistFinished");
@@ -116,7 +116,7 @@ namespace Evlalin.Tests
             {
                 var player = run.Find("OldMan");
                 var x = player.X;
-                var cameraX = run.Manager.Camera.Position.X;
+                var cameraX = run.Layer.Camera.Position.X;
                 Assert.Equal("idle", Animation(player));
                 // The first animation runs at its own rate (2 frames a second) from the start.
                 var sprite = player.FindComponentByType<AniSpriteTextureCollection>().First();
@@ -133,7 +133,7 @@ namespace Evlalin.Tests
                 run.Frames(60);
                 Assert.True(player.X > x + 200);
                 Assert.Equal("right", Animation(player));
-                Assert.True(run.Manager.Camera.Position.X > cameraX);
+                Assert.True(run.Layer.Camera.Position.X > cameraX);
                 run.Release(Keys.Right);
                 run.Frames(3);
                 Assert.Equal("idle", Animation(player));

@@ -6,20 +6,18 @@ using System.Reflection;
 using Evlalin.Main;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
-using TheSale.Manager;
-using TheSale.Windows;
 
 namespace Evlalin.Tests
 {
     /// <summary>
-    /// Starts 010's Game1 on a copy of its shipped data files, then drives its Update and Draw with
-    /// game time that advances a fixed step a frame, and its keyboard through the key list that
-    /// the platform fills from key events.
+    /// Starts a program's Game1 on a copy of its shipped data files, then drives its Update and
+    /// Draw with game time that advances a fixed step a frame, and its keyboard through the key
+    /// list that the platform fills from key events.
     /// </summary>
-    public sealed class TheSaleRun : IDisposable
+    public sealed class GameRun : IDisposable
     {
-        public Game1 Game { get; private set; }
-        public TheSaleManager Manager { get; private set; }
+        public Game Game { get; private set; }
+        public EvlalinLayer Layer { get; private set; }
         public List<MessageArgs> Messages { get; } = new List<MessageArgs>();
         public TimeSpan Time { get; private set; }
         public SoundLog Sounds { get; private set; }
@@ -29,29 +27,30 @@ namespace Evlalin.Tests
             get { return (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
         }
 
-        public TheSaleRun(params (string from, string to)[] dataChanges)
+        public GameRun(string folder, Func<Game> create, params (string from, string to)[] dataChanges)
         {
-            var source = Path.Combine(GameRunner.RepoRoot, "010_TheSaleWindows");
-            var dir = Directory.CreateTempSubdirectory("thesale").FullName;
-            foreach (var file in new[] { "GameObjects.json", "GameObjectConfigs.json", "Road.tmx", "Road.tsx" })
+            var source = Path.Combine(GameRunner.RepoRoot, folder);
+            var dir = Directory.CreateTempSubdirectory("game").FullName;
+            foreach (var file in Directory.GetFiles(source).Where(f => f.EndsWith(".json") || f.EndsWith(".tmx") || f.EndsWith(".tsx")))
             {
-                var text = File.ReadAllText(Path.Combine(source, file));
+                var text = File.ReadAllText(file);
                 foreach (var change in dataChanges)
                     text = text.Replace(change.from, change.to);
-                File.WriteAllText(Path.Combine(dir, file), text);
+                File.WriteAllText(Path.Combine(dir, Path.GetFileName(file)), text);
             }
-            Game = GameRunner.Initialize(dir, () => new Game1());
+            Game = GameRunner.Initialize(dir, create);
             _keys.Clear();
-            Manager = (TheSaleManager)typeof(Game1).GetField("_manager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
-            Manager.OnMessage += Messages.Add;
-            Sounds = new SoundLog(Manager.SoundBank);
-            typeof(EvlalinLayer).GetProperty("SoundBank").SetValue(Manager, Sounds);
+            Layer = (EvlalinLayer)Game.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+                .Single(f => typeof(EvlalinLayer).IsAssignableFrom(f.FieldType)).GetValue(Game);
+            Layer.OnMessage += Messages.Add;
+            Sounds = new SoundLog(Layer.SoundBank);
+            typeof(EvlalinLayer).GetProperty("SoundBank").SetValue(Layer, Sounds);
             Time = TimeSpan.FromSeconds(1);
         }
 
         public IGameObject Find(string name)
         {
-            return Manager.Factory.FindGameObjectByName(name);
+            return Layer.Factory.FindGameObjectByName(name);
         }
 
         public void Frames(int count, int stepMs = 50)
@@ -117,7 +116,7 @@ namespace Evlalin.Tests
 
         private void Invoke(string method, GameTime gameTime)
         {
-            typeof(Game1).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Game, new object[] { gameTime });
+            Game.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Game, new object[] { gameTime });
         }
 
         public void Dispose()
