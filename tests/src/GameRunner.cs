@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Microsoft.Xna.Framework;
@@ -14,6 +15,12 @@ namespace Evlalin.Tests
     /// </summary>
     public static class GameRunner
     {
+        /// <summary>
+        /// Every game made stays referenced until the process ends: a game's graphics and sound
+        /// belong to the whole process, so none is disposed or left to the finalizer.
+        /// </summary>
+        private static readonly List<Game> _games = new List<Game>();
+
         public static string RepoRoot
         {
             get
@@ -29,6 +36,7 @@ namespace Evlalin.Tests
         {
             Directory.SetCurrentDirectory(Path.Combine(RepoRoot, gameFolder));
             var game = create();
+            _games.Add(game);
             game.RunOneFrame();
             return game;
         }
@@ -41,6 +49,7 @@ namespace Evlalin.Tests
         {
             Directory.SetCurrentDirectory(Path.Combine(RepoRoot, gameFolder));
             var game = create();
+            _games.Add(game);
             typeof(Game).GetMethod("DoInitialize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game, null);
             return game;
         }
