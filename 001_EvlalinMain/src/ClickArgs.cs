@@ -26,8 +26,8 @@ namespace Evlalin.Main
         public ClickArgs Previous { get; set; }
 
         /// <summary>
-        /// Location is the raw touch position. NativeLocation is each axis truncated to int and
-        /// then multiplied by the layer's Scale, with no offset added.
+        /// Location is the raw touch position. NativeLocation maps it back to the native surface:
+        /// less the layer's centring offset, divided by its Scale.
         /// </summary>
         public static ClickArgs Parse(TouchLocation touch, IEvlalinLayer engine)
         {
@@ -35,7 +35,7 @@ namespace Evlalin.Main
             rtn = new ClickArgs()
             {
                 Location = touch.Position,
-                NativeLocation = new Vector2(engine.ConvertHorizontalNativePixelToScreen((int)touch.Position.X), engine.ConvertVerticalNativePixelToScreen((int)touch.Position.Y)),
+                NativeLocation = new Vector2((touch.Position.X - engine.HorizontalOffset) / engine.Scale, (touch.Position.Y - engine.VerticalOffset) / engine.Scale),
                 TouchState = touch.State,
                 Presure = touch.Pressure,
                 Previous = null
@@ -53,7 +53,7 @@ namespace Evlalin.Main
             rtn = new ClickArgs()
             {
                 Location = state.Position.ToVector2(),
-                NativeLocation = new Vector2(engine.ConvertHorizontalNativePixelToScreen(state.Position.X), engine.ConvertVerticalNativePixelToScreen(state.Position.Y)),
+                NativeLocation = new Vector2((state.Position.X - engine.HorizontalOffset) / engine.Scale, (state.Position.Y - engine.VerticalOffset) / engine.Scale),
                 TouchState = state.LeftButton == ButtonState.Pressed ? TouchLocationState.Pressed : TouchLocationState.Released,
                 Presure = state.LeftButton == ButtonState.Pressed ? 1 : 0,
                 Previous = null

@@ -31,6 +31,7 @@ namespace Evlalin.Isometric
             base.Initialize(args);
             // The texture is resolved once here, so changing the argument later has no effect.
             _texture = Configurable.InitTexture(args, ARG_Texture, _engine);
+            Size();
         }
 
         public override void Size()

@@ -65,8 +65,8 @@ namespace Evlalin.Main.Audio
         {
             _instance = instance;
             _soundBank = soundBank;
-            // Only the stored value is set, and the instance volume is left as created.
-            _Volume = 1;
+            // Set through the property, so the instance starts at the bank's SfxVolume.
+            Volume = 1;
         }
 
         public void Play() { _instance.Play(); }

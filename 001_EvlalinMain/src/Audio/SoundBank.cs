@@ -131,8 +131,8 @@ namespace Evlalin.Main.Audio
         }
 
         /// <summary>
-        /// Returns null for an unknown name. The instance is not started, and its volume is not yet
-        /// scaled by SfxVolume.
+        /// Returns null for an unknown name. The instance is not started; its volume starts at
+        /// SfxVolume.
         /// </summary>
         public LastingSound CreateLastingSound(string name, bool loop = true)
         {

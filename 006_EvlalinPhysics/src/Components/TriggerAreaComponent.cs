@@ -60,6 +60,7 @@ namespace Evlalin.Physics.Components
 			base.Initialize(args);
 			_worldName = Configurable.InitString(ARG_WorldName, args) ?? ARG_Default_WorldName;
 			_trackingObjName =Configurable.InitString(ARG_TrackingObjName, args);
+			_Name = Configurable.InitString(ARG_Name, args);
 			Configurable.InitInt(args, ARG_OffsetX, ref _offsetX);
 			Configurable.InitInt(args, ARG_OffsetY, ref _offsetY);
 			_width = Configurable.InitInt(args, ARG_Width);

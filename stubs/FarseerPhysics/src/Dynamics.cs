@@ -55,7 +55,7 @@ namespace FarseerPhysics.Dynamics
                     if (a.Body == b.Body || (a.Body.IsStatic && b.Body.IsStatic))
                         continue;
                     var pair = Tuple.Create(a, b);
-                    var overlapping = a.Bounds().Intersects(b.Bounds());
+                    var overlapping = a.Bounds().Touches(b.Bounds());
                     if (overlapping && _touching.Add(pair))
                     {
                         var contact = new Contact(a, b);
@@ -71,6 +71,10 @@ namespace FarseerPhysics.Dynamics
             }
         }
 
+        /// <summary>
+        /// Moves a body along one axis; a solid body stops flush against the first static solid in
+        /// its way, so the two touch.
+        /// </summary>
         private void MoveBlocked(Body body, Vector2 move)
         {
             if (move == Vector2.Zero)
@@ -80,10 +84,19 @@ namespace FarseerPhysics.Dynamics
                 return;
             foreach (var other in Bodies.Where(b => b != body && b.IsStatic && !b.IsSensor))
             {
-                if (body.Fixtures.Any(f => other.Fixtures.Any(o => f.Bounds().Intersects(o.Bounds()))))
+                foreach (var fixture in body.Fixtures)
                 {
-                    body.Position -= move;
-                    return;
+                    foreach (var solid in other.Fixtures)
+                    {
+                        var box = fixture.Bounds();
+                        var wall = solid.Bounds();
+                        if (!box.Intersects(wall))
+                            continue;
+                        if (move.X > 0) body.Position -= new Vector2(box.Max.X - wall.Min.X, 0);
+                        if (move.X < 0) body.Position += new Vector2(wall.Max.X - box.Min.X, 0);
+                        if (move.Y > 0) body.Position -= new Vector2(0, box.Max.Y - wall.Min.Y);
+                        if (move.Y < 0) body.Position += new Vector2(0, wall.Max.Y - box.Min.Y);
+                    }
                 }
             }
         }
@@ -97,9 +110,22 @@ namespace FarseerPhysics.Dynamics
         public Vector2 Min;
         public Vector2 Max;
 
+        private const float Slop = 0.0001f;
+
+        /// <summary>
+        /// True when the boxes overlap by more than a rounding error.
+        /// </summary>
         public bool Intersects(Box other)
         {
-            return Min.X < other.Max.X && other.Min.X < Max.X && Min.Y < other.Max.Y && other.Min.Y < Max.Y;
+            return Min.X < other.Max.X - Slop && other.Min.X < Max.X - Slop && Min.Y < other.Max.Y - Slop && other.Min.Y < Max.Y - Slop;
+        }
+
+        /// <summary>
+        /// True when the boxes overlap or meet edge to edge.
+        /// </summary>
+        public bool Touches(Box other)
+        {
+            return Min.X <= other.Max.X + Slop && other.Min.X <= Max.X + Slop && Min.Y <= other.Max.Y + Slop && other.Min.Y <= Max.Y + Slop;
         }
     }
 
