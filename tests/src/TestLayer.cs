@@ -30,8 +30,9 @@ namespace Evlalin.Tests
             }
         }
 
-        private static HostGame _host;
-        private static SpriteBatch _batch;
+        // Each layer has a game of its own: a new game's graphics context becomes the current one.
+        private HostGame _host;
+        private SpriteBatch _batch;
 
         public TimeSpan Time { get; private set; } = TimeSpan.FromSeconds(1);
         public List<MessageArgs> Messages { get; } = new List<MessageArgs>();
@@ -40,11 +41,8 @@ namespace Evlalin.Tests
 
         public TestLayer()
         {
-            if (_host == null)
-            {
-                _host = GameRunner.Initialize(".", () => new HostGame());
-                _batch = new SpriteBatch(_host.GraphicsDevice);
-            }
+            _host = GameRunner.Initialize(".", () => new HostGame());
+            _batch = new SpriteBatch(_host.GraphicsDevice);
             var content = _host.Content;
             _options = new EvlalinOptions()
             {
