@@ -73,12 +73,13 @@ namespace Evlalin.Main.Menus
             {
                 _AllRequiredFields = value;
                 // Setting true only leaves Disabled, so a Pushed or Selected button keeps its
-                // state. Setting false disables the button from any state.
+                // state. Setting false disables, from any state, a button configured with
+                // RequireRequiredFields.
                 if (value && _curState == BtnStates.Disabled)
                 {
                     _curState = BtnStates.Normal;
                 }
-                else if (!value && _curState != BtnStates.Disabled)
+                else if (!value && _requireRequiredFields && _curState != BtnStates.Disabled)
                     _curState = BtnStates.Disabled;
             }
         }
@@ -106,7 +107,7 @@ namespace Evlalin.Main.Menus
 
             Text = Configurable.InitString(ARG_Text, args);
 
-            _align = (MenuHorAlignment)(Configurable.InitEnum<MenuHorAlignment>(args, ARG_MenuHorAlignment));
+            _align = (MenuHorAlignment)(Configurable.InitEnum<MenuHorAlignment>(args, ARG_MenuHorAlignment) ?? MenuHorAlignment.Center);
 
             _btnNormal = Configurable.InitTexture(args, ARG_BtnNormalText, _engine);
             _btnPushed = Configurable.InitTexture(args, ARG_BtnPushedText, _engine);

@@ -161,6 +161,15 @@ namespace Evlalin.Main.Menus
             }
         }
 
+        public override void Draw(DrawArgs drawArgs)
+        {
+            // The selected texture fills the item's click area, at the item's own depth.
+            if (_selectedTexture != null && Selected)
+                drawArgs.SpriteBatch.Draw(_selectedTexture, _clickRec, null, Color.White, 0, Vector2.Zero, SpriteEffects.None, Z);
+
+            base.Draw(drawArgs);
+        }
+
         public int GetHeight()
         {
             var h = 0;

@@ -491,7 +491,7 @@ namespace Evlalin.Main.Menus
             scrX = _x - (_boarderWidthLeft != null ? (int)_boarderWidthLeft : _boarderWidth);
             scrY = _y - (_boarderWidthTop != null ? (int)_boarderWidthTop : _boarderWidth);
             scrWidth = _boarderWidthLeft != null ? (int)_boarderWidthLeft : _boarderWidth;
-            scrHeight = _boarderWidthBottom != null ? (int)_boarderWidthBottom : _boarderWidth;
+            scrHeight = _boarderWidthTop != null ? (int)_boarderWidthTop : _boarderWidth;
             _boarderTLDrawRec = _engine.ConvertNativeToScreen(new Rectangle(scrX, scrY, scrWidth, scrHeight));
             #endregion
 

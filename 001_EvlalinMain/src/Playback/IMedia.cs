@@ -3,7 +3,7 @@ namespace Evlalin.Main.Playback
 	public interface IMedia : IDataObject
 	{
 		bool Skippable { get; set; }
-		double Duration { get; set; } // in seconds
+		double Duration { get; set; } // in milliseconds
 
 		int Order { get; set; } 
 

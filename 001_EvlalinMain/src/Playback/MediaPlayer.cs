@@ -114,7 +114,7 @@ namespace Evlalin.Main.Playback
 			{
 				if (_curMedia == null) LoadNextSegment();
 				// if we've exceeded current item duration, move to the next one
-				if ((_curTime - _playStartTime).TotalMilliseconds > _curMedia.Duration) LoadNextSegment();
+				if (_curMedia != null && (_curTime - _playStartTime).TotalMilliseconds > _curMedia.Duration) LoadNextSegment();
 			}
 		}
 
@@ -197,7 +197,7 @@ namespace Evlalin.Main.Playback
 		{
 			if (_startMsgDesc != null)
 			{
-				if (_startMsgDesc == msgArgs) Play();
+				if (_startMsgDesc.AreEqual(msgArgs)) Play();
 			}
 
 			if (msgArgs.To == Name && msgArgs.Title == ARG_MSG_TITLE_Start)
@@ -252,8 +252,8 @@ namespace Evlalin.Main.Playback
 				else
 				{
 					var args = _endBroadcastMsg.Args ?? new Dictionary<string, object>();
-					args.Add("NotFinished", null);
-					_engine.Disbatch(_endBroadcastMsg.From, _endBroadcastMsg.To, _endBroadcastMsg.From, args);
+					args["NotFinished"] = null;
+					_engine.Disbatch(_endBroadcastMsg.From, _endBroadcastMsg.To, _endBroadcastMsg.Title, args);
 				}
 
 				_curMedia = null;
@@ -266,8 +266,9 @@ namespace Evlalin.Main.Playback
 		}
 
 		/// <summary>
-		/// Sums the durations of segments already done, adds the elapsed seconds of the current one
-		/// and truncates. Segments of 30 and 20 with 4.7 s elapsed give 54 s.
+		/// Sums the durations of segments already done (kept in milliseconds), adds the elapsed
+		/// seconds of the current one and truncates. Segments of 30 and 20 s with 4.7 s elapsed
+		/// give 54 s.
 		/// </summary>
 		public TimeSpan GetPosition()
 		{
@@ -276,7 +277,7 @@ namespace Evlalin.Main.Playback
 			// Add up all full segments
 			for(int i = 0;i < _mediaIndex;i++)
 			{
-				pos += _playList.Media[i].Duration;
+				pos += _playList.Media[i].Duration / 1000;
 			}
 
 			// Then add current position
@@ -286,14 +287,14 @@ namespace Evlalin.Main.Playback
 		}
 
 		/// <summary>
-		/// Truncated to whole seconds, so durations of 30.5 and 20.8 give 51 s.
+		/// Truncated to whole seconds, so durations of 30.5 and 20.8 s give 51 s.
 		/// </summary>
 		public TimeSpan GetDuration()
 		{
 			// Add together all the current segments
 			double dur = 0;
 
-			foreach (var m in _playList.Media) dur += m.Duration;
+			foreach (var m in _playList.Media) dur += m.Duration / 1000;
 
 			return new TimeSpan(0, 0, (int)dur);
 		}
@@ -305,11 +306,12 @@ namespace Evlalin.Main.Playback
 			// Add all remaing segments
 			for(int i = _mediaIndex+1; i < _playList.Media.Count;i++)
 			{
-				left += _playList.Media[i].Duration;
+				left += _playList.Media[i].Duration / 1000;
 			}
 
-			// Then add current position
-			left += (_curTime - _playStartTime).TotalSeconds;
+			// Then add what is left of the current one
+			if (_curMedia != null)
+				left += _curMedia.Duration / 1000 - (_curTime - _playStartTime).TotalSeconds;
 
 			return new TimeSpan(0, 0, (int)left);
 		}

@@ -251,6 +251,7 @@ namespace Evlalin.Main.Menus.CommandMenus
             {
                 toggle.CurState = ToggleMenuItemState.Normal;
             }
+            _selectedToggles.Clear();
         }
 
         public override void Destroy()

@@ -64,7 +64,7 @@ namespace Evlalin.Main.Playback.Media
 
             _slideText = Configurable.InitString(ARG_Text, args);
             _font = Configurable.InitFont(args, ARG_Font, layer);
-            _fontColor = (Microsoft.Xna.Framework.Color)(Configurable.InitEnum<Microsoft.Xna.Framework.Color>(args, ARG_FontColor) ?? Microsoft.Xna.Framework.Color.White);
+            Configurable.InitColor(args, ARG_FontColor, ref _fontColor);
             _sfx = new Dictionary<KeyValuePair<string, double>, bool>();
             _msgs = new Dictionary<KeyValuePair<MessageArgs, double>, bool>();
             // Keys like "SFX:Boom" map a sound name to its start time in ms. Keys like "MSG:1500"
