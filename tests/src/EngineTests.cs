@@ -131,17 +131,7 @@ namespace Evlalin.Tests
         {
             var layer = new TestLayer();
             layer.FitTo(1280, 720);
-            var bounds = layer.WindowBounds;
-            Xdotool(string.Format("mousemove {0} {1} mousedown 1", bounds.X + 100, bounds.Y + 90));
-            try
-            {
-                layer.Frames(3);
-            }
-            finally
-            {
-                Xdotool("mouseup 1");
-            }
-            layer.Frames(2);
+            layer.Click(100, 90, 3);
             Assert.Equal(3, layer.Clicks.Count);
             var last = layer.Clicks.Last();
             Assert.Equal(new Vector2(100, 90), last.Location);
@@ -159,11 +149,6 @@ namespace Evlalin.Tests
             Assert.Equal(new Vector2(200, 100), click.NativeLocation);
             layer.FitTo(1600, 960);
             Assert.Equal(new Vector2(100, 80), ClickArgs.Parse(new TouchLocation(1, TouchLocationState.Pressed, new Vector2(200, 160)), layer).NativeLocation);
-        }
-
-        private static void Xdotool(string args)
-        {
-            System.Diagnostics.Process.Start("xdotool", args).WaitForExit();
         }
 
         [Fact]

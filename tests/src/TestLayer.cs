@@ -108,6 +108,29 @@ namespace Evlalin.Tests
 
         public Rectangle WindowBounds { get { return _host.Window.ClientBounds; } }
 
+        /// <summary>
+        /// Presses the left mouse button at a point of the window through the display server for a
+        /// few frames, then lets it go.
+        /// </summary>
+        public void Click(int x, int y, int heldFrames = 2)
+        {
+            Xdotool(string.Format("mousemove {0} {1} mousedown 1", WindowBounds.X + x, WindowBounds.Y + y));
+            try
+            {
+                Frames(heldFrames);
+            }
+            finally
+            {
+                Xdotool("mouseup 1");
+            }
+            Frames(2);
+        }
+
+        private static void Xdotool(string args)
+        {
+            System.Diagnostics.Process.Start("xdotool", args).WaitForExit();
+        }
+
         public static object Field(object obj, string name)
         {
             for (var type = obj.GetType(); type != null; type = type.BaseType)

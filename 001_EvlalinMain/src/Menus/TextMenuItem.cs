@@ -56,8 +56,7 @@ namespace Evlalin.Main.Menus
             if (args.ContainsKey(ARG_Text) && args[ARG_Text] is string)
                 Text = args[ARG_Text] as string;
 
-            if (args.ContainsKey(ARG_MenuHorAlignment) && args[ARG_MenuHorAlignment] is MenuHorAlignment)
-                _align = (MenuHorAlignment)args[ARG_MenuHorAlignment];
+            _align = (MenuHorAlignment)(Configurable.InitEnum<MenuHorAlignment>(args, ARG_MenuHorAlignment) ?? _align);
 
             // Color is applied only when it is given as a string. Otherwise the text stays black.
             if (args.ContainsKey(ARG_Color) && args[ARG_Color] is string)
