@@ -12,20 +12,9 @@ namespace Evlalin.Tests
 {
     public class BrotherhoodGameTests
     {
-        private static object Field(object obj, string name)
-        {
-            for (var type = obj.GetType(); type != null; type = type.BaseType)
-            {
-                var field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-                if (field != null)
-                    return field.GetValue(obj);
-            }
-            return null;
-        }
-
         private static string Background(GameRun run)
         {
-            return ((Texture2D)Field(run.Find("Background"), "_imageBkg")).Name;
+            return ((Texture2D)TestLayer.Field(run.Find("Background"), "_imageBkg")).Name;
         }
 
         /// <summary>
@@ -39,24 +28,17 @@ namespace Evlalin.Tests
             while (!run.Messages.Skip(seen).Any(m => m.Title == "PlaylistFinished"))
             {
                 run.Frames(1);
-                var media = Field(player, "_curMedia");
-                var texture = media == null ? null : ((Texture2D)Field(media, "_slideTexture")).Name;
+                var media = TestLayer.Field(player, "_curMedia");
+                var texture = media == null ? null : ((Texture2D)TestLayer.Field(media, "_slideTexture")).Name;
                 if (texture != null && texture != slides.LastOrDefault())
                     slides.Add(texture);
             }
             return slides;
         }
 
-        private static SelectableTextMenuItem[] Options(GameRun run)
-        {
-            run.RunUntil("OptionTimeRemaining");
-            var menu = run.Layer.Factory.FindGameObjectsByType<VerticalCommandMenu>().Single(m => m.Running);
-            return menu.GetChildren().OfType<SelectableTextMenuItem>().ToArray();
-        }
-
         private static void Choose(GameRun run, string option)
         {
-            var item = Options(run).Single(o => o.CommandName == option);
+            var item = run.Options().Single(o => o.CommandName == option);
             run.Frames(8);
             run.Click(new Point(item.X + 4, item.Y + 4));
             run.RunUntil("StopingConversation");
@@ -82,10 +64,9 @@ namespace Evlalin.Tests
                 PlayOpening(run);
                 run.Frames(1);
                 Assert.Equal("Music\\241143__jmbphilmes__walla-medium-sized-church2", run.Layer.SoundBank.CurrentMusicTrack());
-                var options = Options(run);
+                var options = run.Options();
                 Assert.Equal(new[] { "Join", "Leave" }, options.Select(o => o.CommandName));
-                var text = run.Find("ReadBox").GetChildren().OfType<TextMenuItem>().Select(l => l.Text);
-                Assert.Contains(text, t => t.Contains("Will you join us?"));
+                Assert.Contains(run.ReadText(), t => t.Contains("Will you join us?"));
                 Assert.Equal("Textures\\Opening\\talking", Background(run));
                 var bar = (PercentBar)run.Find("OptionTimer");
                 run.Frames(20);

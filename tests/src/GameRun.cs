@@ -86,6 +86,24 @@ namespace Evlalin.Tests
             throw new TimeoutException("No message " + title);
         }
 
+        /// <summary>
+        /// Waits for the dialog's timed options and returns them, in order.
+        /// </summary>
+        public Evlalin.Main.Menus.CommandMenus.SelectableTextMenuItem[] Options()
+        {
+            RunUntil("OptionTimeRemaining");
+            var menu = Layer.Factory.FindGameObjectsByType<Evlalin.Main.Menus.VerticalCommandMenu>().Single(m => m.Running);
+            return menu.GetChildren().OfType<Evlalin.Main.Menus.CommandMenus.SelectableTextMenuItem>().ToArray();
+        }
+
+        /// <summary>
+        /// The lines of text the dialog's read box shows.
+        /// </summary>
+        public string[] ReadText()
+        {
+            return Find("ReadBox").GetChildren().OfType<Evlalin.Main.Menus.TextMenuItem>().Select(l => l.Text).Where(t => t != "").ToArray();
+        }
+
         public void Hold(Keys key)
         {
             _keys.Add(key);

@@ -16,18 +16,6 @@ namespace Evlalin.Tests
             return run;
         }
 
-        private static string[] ReadText(GameRun run)
-        {
-            return run.Find("ReadBox").GetChildren().OfType<TextMenuItem>().Select(l => l.Text).Where(t => t != "").ToArray();
-        }
-
-        private static SelectableTextMenuItem[] Options(GameRun run)
-        {
-            run.RunUntil("OptionTimeRemaining");
-            var menu = run.Layer.Factory.FindGameObjectsByType<VerticalCommandMenu>().Single(m => m.Running);
-            return menu.GetChildren().OfType<SelectableTextMenuItem>().ToArray();
-        }
-
         [Fact]
         public void StartPlaysTheMusicAndGreetsWithTimedOptions()
         {
@@ -35,8 +23,8 @@ namespace Evlalin.Tests
             {
                 Assert.Equal("music\\273149__sound-artist__spaceship-atmosphere-04_BY", run.Layer.SoundBank.CurrentMusicTrack());
                 Assert.True(run.Layer.SoundBank.IsMusicPlaying());
-                var options = Options(run);
-                Assert.Equal(new[] { "Good morning! How do you feel?" }, ReadText(run));
+                var options = run.Options();
+                Assert.Equal(new[] { "Good morning! How do you feel?" }, run.ReadText());
                 Assert.Equal(new[] { "Great", "Tired", "Grumpy" }, options.Select(o => o.CommandName));
                 var bar = (PercentBar)run.Find("OptionTimer");
                 run.Frames(20);
@@ -49,19 +37,19 @@ namespace Evlalin.Tests
         {
             using (var run = Start())
             {
-                var options = Options(run);
+                var options = run.Options();
                 run.Frames(8);
                 var mark = run.Messages.Count;
                 run.Click(new Point(options[1].X + 4, options[1].Y + 4));
                 Assert.Equal("Tired", run.RunUntil("StartingDialog", 5, since: mark).Args["DialogID"]);
                 run.Frames(2);
-                Assert.Equal(new[] { "Oh dear. A cup of tea will help." }, ReadText(run));
+                Assert.Equal(new[] { "Oh dear. A cup of tea will help." }, run.ReadText());
                 Assert.Equal("Tired", run.RunUntil("StopingConversation").Args["Result"]);
 
-                Options(run);
+                run.Options();
                 Assert.Equal("Silent", run.RunUntil("StartingDialog").Args["DialogID"]);
                 run.Frames(2);
-                Assert.Equal(new[] { "Not talking this morning? That's all right." }, ReadText(run));
+                Assert.Equal(new[] { "Not talking this morning? That's all right." }, run.ReadText());
             }
         }
 
@@ -76,7 +64,7 @@ namespace Evlalin.Tests
                 var again = run.RunUntil("StartingConversation", 0, since: mark);
                 Assert.Equal("TheConversation", again.Args["Conversation"]);
                 Assert.Equal("Greeting", run.RunUntil("StartingDialog").Args["DialogID"]);
-                Options(run);
+                run.Options();
             }
         }
     }

@@ -26,11 +26,6 @@ namespace Evlalin.Tests
             game.Exit();
         }
 
-        private static object Field(object obj, string name)
-        {
-            return obj.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
-        }
-
         private static string Hud(GameRun run, string name)
         {
             return ((TextWatcherMenuItem)run.Find(name)).Text;
@@ -39,7 +34,7 @@ namespace Evlalin.Tests
         private static string Animation(IGameObject player)
         {
             var sprite = player.FindComponentByType<AniSpriteTextureCollection>().First();
-            return ((AniSpriteTextureCollection.AnimationDesc)Field(sprite, "_curAnimation")).Name;
+            return ((AniSpriteTextureCollection.AnimationDesc)TestLayer.Field(sprite, "_curAnimation")).Name;
         }
 
         private static GameRun Play(params (string, string)[] dataChanges)
@@ -65,23 +60,11 @@ namespace Evlalin.Tests
             return start;
         }
 
-        private static SelectableTextMenuItem[] Options(GameRun run)
-        {
-            run.RunUntil(DialogManager.MSG_TITLE_OptionTime);
-            var menu = run.Layer.Factory.FindGameObjectsByType<VerticalCommandMenu>().Single(m => m.Running);
-            return menu.GetChildren().OfType<SelectableTextMenuItem>().ToArray();
-        }
-
         private static void Choose(GameRun run, SelectableTextMenuItem option)
         {
             var camera = run.Layer.Camera.Position;
             run.Frames(8);
             run.Click(new Point(option.X - (int)camera.X + 4, option.Y - (int)camera.Y + 4));
-        }
-
-        private static string[] ReadText(GameRun run)
-        {
-            return run.Find("ReadBox").GetChildren().OfType<TextMenuItem>().Select(l => l.Text).Where(t => t != "").ToArray();
         }
 
         [Fact]
@@ -123,9 +106,9 @@ namespace Evlalin.Tests
                 var changes = 0;
                 for (int i = 0; i < 40; i++)
                 {
-                    var frame = (int)Field(sprite, "_curFrame");
+                    var frame = (int)TestLayer.Field(sprite, "_curFrame");
                     run.Frames(1);
-                    changes += frame != (int)Field(sprite, "_curFrame") ? 1 : 0;
+                    changes += frame != (int)TestLayer.Field(sprite, "_curFrame") ? 1 : 0;
                 }
                 Assert.InRange(changes, 3, 4);
 
@@ -156,8 +139,8 @@ namespace Evlalin.Tests
                 var start = Knock(run, 2);
                 Assert.Contains(run.Sounds.Played, s => s.StartsWith("SFX\\Knock\\"));
                 var conversations = run.Find("ConversationManager");
-                Assert.True((bool)Field(conversations, "_displayChar"));
-                Assert.StartsWith("Textures\\Characters\\person", ((Microsoft.Xna.Framework.Graphics.Texture2D)Field(conversations, "_charTexture")).Name);
+                Assert.True((bool)TestLayer.Field(conversations, "_displayChar"));
+                Assert.StartsWith("Textures\\Characters\\person", ((Microsoft.Xna.Framework.Graphics.Texture2D)TestLayer.Field(conversations, "_charTexture")).Name);
                 Assert.False(((IPhysicsWorld)run.Find("PhysicsWorld")).PhysicsRunning);
                 Assert.Contains(run.Messages, m => m.To == "DialogManager" && m.Title == "StartConversation");
 
@@ -169,7 +152,7 @@ namespace Evlalin.Tests
                 run.RunUntil("StopingConversation");
                 run.Frames(2);
                 Assert.True(((IPhysicsWorld)run.Find("PhysicsWorld")).PhysicsRunning);
-                Assert.False((bool)Field(conversations, "_displayChar"));
+                Assert.False((bool)TestLayer.Field(conversations, "_displayChar"));
 
                 run.Hold(Keys.Space);
                 run.Frames(20);
@@ -183,12 +166,12 @@ namespace Evlalin.Tests
             using (var run = Play())
             {
                 Knock(run, 1);
-                var options = Options(run);
+                var options = run.Options();
                 Assert.Equal(new[] { "Pitch", "Rude" }, options.Select(o => o.CommandName));
-                Assert.NotEmpty(ReadText(run));
+                Assert.NotEmpty(run.ReadText());
                 var bar = (PercentBar)run.Find("OptionTimer");
                 Assert.Equal(5000, bar.Total);
-                Assert.Equal(new object[] { 67f, 33f }, new[] { Field(bar, "_lowGoodPercent"), Field(bar, "_lowWarningPercent") });
+                Assert.Equal(new object[] { 67f, 33f }, new[] { TestLayer.Field(bar, "_lowGoodPercent"), TestLayer.Field(bar, "_lowWarningPercent") });
                 run.Frames(10);
                 Assert.InRange(bar.CurrentValue, 1, 4600);
 
@@ -199,7 +182,7 @@ namespace Evlalin.Tests
                 run.RunUntil("StopingConversation");
 
                 Knock(run, 3);
-                Options(run);
+                run.Options();
                 next = run.RunUntil("StartingDialog");
                 Assert.Equal("Timeout", next.Args["DialogID"]);
                 Assert.Equal("NoSale", run.RunUntil("StopingConversation").Args["Result"]);
@@ -212,14 +195,14 @@ namespace Evlalin.Tests
             using (var run = Play())
             {
                 Knock(run, 1);
-                Choose(run, Options(run)[0]);
+                Choose(run, run.Options()[0]);
                 Assert.Equal("Sale", run.RunUntil("StopingConversation").Args["Result"]);
                 run.Frames(2);
                 Assert.Equal("Cash $10", Hud(run, "HudCash"));
                 Assert.Equal("SFX\\209578__sampleuser__cash-register-purchase_CC0", run.Sounds.Played.Last());
 
                 Knock(run, 2);
-                Choose(run, Options(run)[1]);
+                Choose(run, run.Options()[1]);
                 Assert.Equal("Rude", run.RunUntil("StopingConversation").Args["Result"]);
                 run.Frames(2);
                 Assert.Equal("Cash $10", Hud(run, "HudCash"));
@@ -234,7 +217,7 @@ namespace Evlalin.Tests
 
         private static string[] SlideTexts(MessageArgs playbackStart)
         {
-            return ((IPlaylist)playbackStart.Args["Playlist"]).Media.Select(m => (string)Field(m, "_slideText")).ToArray();
+            return ((IPlaylist)playbackStart.Args["Playlist"]).Media.Select(m => (string)TestLayer.Field(m, "_slideText")).ToArray();
         }
 
         [Fact]
