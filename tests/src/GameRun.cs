@@ -24,7 +24,7 @@ namespace Evlalin.Tests
 
         private static List<Keys> _keys
         {
-            get { return (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
+            get { return GameRunner.HeldKeys; }
         }
 
         public GameRun(string folder, Func<Game> create, params (string from, string to)[] dataChanges)
@@ -59,9 +59,7 @@ namespace Evlalin.Tests
             {
                 Time += TimeSpan.FromMilliseconds(stepMs);
                 var gameTime = new GameTime(Time, TimeSpan.FromMilliseconds(stepMs));
-                // The platform's event pump, as its run loop calls it before each frame.
-                var platform = typeof(Microsoft.Xna.Framework.Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
-                platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(platform, null);
+                GameRunner.PumpEvents(Game);
                 Invoke("Update", gameTime);
                 Invoke("Draw", gameTime);
                 typeof(Microsoft.Xna.Framework.Game).GetMethod("EndDraw", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Game, null);
@@ -121,15 +119,10 @@ namespace Evlalin.Tests
         public void Click(Point point)
         {
             var bounds = Game.Window.ClientBounds;
-            Xdotool(string.Format("mousemove {0} {1} mousedown 1", bounds.X + point.X, bounds.Y + point.Y));
+            GameRunner.Xdotool(string.Format("mousemove {0} {1} mousedown 1", bounds.X + point.X, bounds.Y + point.Y));
             Frames(3);
-            Xdotool("mouseup 1");
+            GameRunner.Xdotool("mouseup 1");
             Frames(1);
-        }
-
-        private static void Xdotool(string args)
-        {
-            System.Diagnostics.Process.Start("xdotool", args).WaitForExit();
         }
 
         private void Invoke(string method, GameTime gameTime)

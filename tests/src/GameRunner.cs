@@ -54,6 +54,32 @@ namespace Evlalin.Tests
             return game;
         }
 
+        /// <summary>
+        /// The list of held keys that MonoGame's keyboard state reads, which its platform fills
+        /// from key events.
+        /// </summary>
+        public static List<Microsoft.Xna.Framework.Input.Keys> HeldKeys
+        {
+            get { return (List<Microsoft.Xna.Framework.Input.Keys>)typeof(Microsoft.Xna.Framework.Input.Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null); }
+        }
+
+        /// <summary>
+        /// The platform's event pump, as its run loop calls it before each frame.
+        /// </summary>
+        public static void PumpEvents(Game game)
+        {
+            var platform = typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+            platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(platform, null);
+        }
+
+        /// <summary>
+        /// Sends pointer input through the display server.
+        /// </summary>
+        public static void Xdotool(string args)
+        {
+            System.Diagnostics.Process.Start("xdotool", args).WaitForExit();
+        }
+
         public static void Frames(Game game, int count)
         {
             for (int i = 0; i < count; i++)

@@ -90,7 +90,7 @@ namespace Evlalin.Tests
             button.Selected = false;
             layer.Frames();
             Assert.Single(layer.Messages, m => m.Title == "Go");
-            var keys = (List<Keys>)typeof(Keyboard).GetField("_keys", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            var keys = GameRunner.HeldKeys;
             keys.Add(Keys.Enter);
             try
             {

@@ -86,8 +86,7 @@ namespace Evlalin.Tests
             {
                 Time += TimeSpan.FromMilliseconds(stepMs);
                 var gameTime = new GameTime(Time, TimeSpan.FromMilliseconds(stepMs));
-                var platform = typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_host);
-                platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(platform, null);
+                GameRunner.PumpEvents(_host);
                 Update(gameTime);
                 Device.Clear(Color.Black);
                 _batch.Begin(SpriteSortMode.FrontToBack);
@@ -114,21 +113,16 @@ namespace Evlalin.Tests
         /// </summary>
         public void Click(int x, int y, int heldFrames = 2)
         {
-            Xdotool(string.Format("mousemove {0} {1} mousedown 1", WindowBounds.X + x, WindowBounds.Y + y));
+            GameRunner.Xdotool(string.Format("mousemove {0} {1} mousedown 1", WindowBounds.X + x, WindowBounds.Y + y));
             try
             {
                 Frames(heldFrames);
             }
             finally
             {
-                Xdotool("mouseup 1");
+                GameRunner.Xdotool("mouseup 1");
             }
             Frames(2);
-        }
-
-        private static void Xdotool(string args)
-        {
-            System.Diagnostics.Process.Start("xdotool", args).WaitForExit();
         }
 
         public static object Field(object obj, string name)

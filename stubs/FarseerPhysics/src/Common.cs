@@ -69,7 +69,7 @@ namespace FarseerPhysics.Factories
     {
         public static FarseerPhysics.Dynamics.Body CreateBody(FarseerPhysics.Dynamics.World world, object userData)
         {
-            var body = new FarseerPhysics.Dynamics.Body(world) { UserData = userData };
+            var body = new FarseerPhysics.Dynamics.Body() { UserData = userData };
             world.Bodies.Add(body);
             return body;
         }

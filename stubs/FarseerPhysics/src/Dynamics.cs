@@ -135,7 +135,6 @@ namespace FarseerPhysics.Dynamics
 
         internal List<Fixture> Fixtures = new List<Fixture>();
         internal Vector2 Force = Vector2.Zero;
-        internal World World;
 
         public object UserData { get; set; }
         public Vector2 Position { get; set; }
@@ -169,9 +168,8 @@ namespace FarseerPhysics.Dynamics
             }
         }
 
-        internal Body(World world)
+        internal Body()
         {
-            World = world;
         }
 
         public void SetTransform(Vector2 position, float rotation)
