@@ -37,6 +37,8 @@ namespace Evlalin.Tests
             Assert.Equal(TimeSpan.FromSeconds(1), player.GetPosition());
             player.Paused();
             layer.Frames(40);
+            Assert.Equal(TimeSpan.FromSeconds(1), player.GetPosition());
+            Assert.Equal(TimeSpan.FromSeconds(2), player.GetTimeLeft());
             player.Play();
             layer.Frames(10);
             Assert.Equal(Color.Red, layer.Pixel(400, 240));
@@ -73,19 +75,27 @@ namespace Evlalin.Tests
         }
 
         [Fact]
-        public void AManualStopAnnouncesAnUnfinishedEndEachTime()
+        public void AManualStopAnnouncesAnUnfinishedEndEachTimeAndLeavesTheConfiguredEndMessageAsItWas()
         {
-            var (layer, player) = Player();
+            var (layer, _) = Player();
+            var player = (MediaPlayer)layer.Factory.CreateObject<MediaPlayer>(new Dictionary<string, object>()
+            {
+                { "Name", "Ended" }, { "Playlist", layer.GetObjectByConfigName("Show") },
+                { "EndBroadcastMessage", new MessageArgs() { From = "MediaPlayer", To = "All", Title = "PlaylistFinished", Args = new Dictionary<string, object>() { { "k", "v" } } } }
+            });
             for (int i = 0; i < 2; i++)
             {
-                layer.Disbatch("Stage", "All", "Curtain", null);
+                player.Play();
                 layer.Frames();
                 player.Stop();
             }
+            player.Play();
+            layer.Frames(90);
             var ends = layer.Messages.Where(m => m.Title == "PlaylistFinished").ToList();
-            Assert.Equal(2, ends.Count);
-            Assert.All(ends, m => Assert.True(m.Args.ContainsKey("NotFinished")));
+            Assert.Equal(3, ends.Count);
+            Assert.All(ends.Take(2), m => Assert.Equal(new Dictionary<string, object>() { { "k", "v" }, { "NotFinished", null } }, m.Args));
             Assert.All(ends, m => Assert.Equal("MediaPlayer", m.From));
+            Assert.Equal(new Dictionary<string, object>() { { "k", "v" } }, ends[2].Args);
         }
 
         [Fact]

@@ -238,8 +238,8 @@ namespace Evlalin.Main.Playback
 
 		/// <summary>
 		/// Acts only when not already stopped, so the end message goes out once per stop. A manual
-		/// stop adds a "NotFinished" arg, either to the end message's own Args or to a new
-		/// dictionary.
+		/// stop sends a copy of the end message's Args with a "NotFinished" arg added, leaving the
+		/// configured Args as they were.
 		/// </summary>
 		protected void Stop(bool finishedPlaying = false)
 		{
@@ -251,7 +251,7 @@ namespace Evlalin.Main.Playback
 					_engine.Disbatch(_endBroadcastMsg);
 				else
 				{
-					var args = _endBroadcastMsg.Args ?? new Dictionary<string, object>();
+					var args = _endBroadcastMsg.Args != null ? new Dictionary<string, object>(_endBroadcastMsg.Args) : new Dictionary<string, object>();
 					args["NotFinished"] = null;
 					_engine.Disbatch(_endBroadcastMsg.From, _endBroadcastMsg.To, _endBroadcastMsg.Title, args);
 				}
@@ -267,8 +267,8 @@ namespace Evlalin.Main.Playback
 
 		/// <summary>
 		/// Sums the durations of segments already done (kept in milliseconds), adds the elapsed
-		/// seconds of the current one and truncates. Segments of 30 and 20 s with 4.7 s elapsed
-		/// give 54 s.
+		/// seconds of the current one (held at the pause while paused) and truncates. Segments of
+		/// 30 and 20 s with 4.7 s elapsed give 54 s.
 		/// </summary>
 		public TimeSpan GetPosition()
 		{
@@ -280,8 +280,8 @@ namespace Evlalin.Main.Playback
 				pos += _playList.Media[i].Duration / 1000;
 			}
 
-			// Then add current position
-			pos += (_curTime - _playStartTime).TotalSeconds;
+			// Then add current position, which stands still while paused
+			pos += ((_curPlayerState == PlayerStates.Paused ? _pauseStartTime : _curTime) - _playStartTime).TotalSeconds;
 
 			return new TimeSpan(0,0,(int)pos);
 		}
@@ -309,9 +309,9 @@ namespace Evlalin.Main.Playback
 				left += _playList.Media[i].Duration / 1000;
 			}
 
-			// Then add what is left of the current one
+			// Then add what is left of the current one, which stands still while paused
 			if (_curMedia != null)
-				left += _curMedia.Duration / 1000 - (_curTime - _playStartTime).TotalSeconds;
+				left += _curMedia.Duration / 1000 - ((_curPlayerState == PlayerStates.Paused ? _pauseStartTime : _curTime) - _playStartTime).TotalSeconds;
 
 			return new TimeSpan(0, 0, (int)left);
 		}
