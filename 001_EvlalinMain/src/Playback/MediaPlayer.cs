@@ -43,6 +43,14 @@ namespace Evlalin.Main.Playback
 			}
 		}
 
+		/// <summary>
+		/// Time since the current segment started; stands still at the pause while paused.
+		/// </summary>
+		protected TimeSpan _segmentElapsed
+		{
+			get { return (_curPlayerState == PlayerStates.Paused ? _pauseStartTime : _curTime) - _playStartTime; }
+		}
+
 		protected IPlaylist _playList = null;
 		protected IMedia _curMedia = null;
 		/// <summary>
@@ -281,7 +289,7 @@ namespace Evlalin.Main.Playback
 			}
 
 			// Then add current position, which stands still while paused
-			pos += ((_curPlayerState == PlayerStates.Paused ? _pauseStartTime : _curTime) - _playStartTime).TotalSeconds;
+			pos += _segmentElapsed.TotalSeconds;
 
 			return new TimeSpan(0,0,(int)pos);
 		}
@@ -311,7 +319,7 @@ namespace Evlalin.Main.Playback
 
 			// Then add what is left of the current one, which stands still while paused
 			if (_curMedia != null)
-				left += _curMedia.Duration / 1000 - ((_curPlayerState == PlayerStates.Paused ? _pauseStartTime : _curTime) - _playStartTime).TotalSeconds;
+				left += _curMedia.Duration / 1000 - _segmentElapsed.TotalSeconds;
 
 			return new TimeSpan(0, 0, (int)left);
 		}
