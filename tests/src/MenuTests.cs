@@ -30,6 +30,8 @@ namespace Evlalin.Tests
             Assert.Equal(items[0].Y + items[0].GetHeight() + 5, items[1].Y);
             Assert.Equal(10, ((Rectangle)TestLayer.Field(panel, "_boarderTLDrawRec")).Height);
             Assert.Equal(2, ((Rectangle)TestLayer.Field(panel, "_boarderBLDrawRec")).Height);
+            // The bottom band follows the last item and one bottom padding.
+            Assert.Equal(items[1].Y + items[1].GetHeight() + 5, ((Rectangle)TestLayer.Field(panel, "_boarderBottomDrawRec")).Y);
 
             layer.Frames();
             var top = (Rectangle)TestLayer.Field(panel, "_boarderTopDrawRec");
@@ -82,7 +84,19 @@ namespace Evlalin.Tests
             layer.Frames();
             Assert.Equal(Color.Gray, layer.Pixel(105, 105));
 
-            layer.Click(110, 110);
+            // Held down, the button stays pushed; the release selects it.
+            GameRunner.Xdotool(string.Format("mousemove {0} {1} mousedown 1", layer.WindowBounds.X + 110, layer.WindowBounds.Y + 110));
+            try
+            {
+                layer.Frames(3);
+                Assert.False(button.Selected);
+                Assert.Equal(Color.Yellow, layer.Pixel(105, 105));
+            }
+            finally
+            {
+                GameRunner.Xdotool("mouseup 1");
+            }
+            layer.Frames(2);
             Assert.True(button.Selected);
             Assert.Equal(Color.Lime, layer.Pixel(105, 105));
             Assert.Single(layer.Messages, m => m.Title == "Go");
@@ -131,6 +145,24 @@ namespace Evlalin.Tests
             layer.Click(images[0].X + 5, images[0].Y + 5, 1);
             Assert.True(stack.Selected);
             Assert.Equal(Color.Lime, layer.Pixel(images[0].X + 42, images[0].Y + 5));
+        }
+
+        [Fact]
+        public void AStackedItemGivenItsChildrenAfterItIsBuiltIsClickedWhereItShowsAndBroadcastsItsCommand()
+        {
+            var layer = new TestLayer();
+            layer.FitTo(800, 600);
+            var stack = (HorStackedMenuItem)layer.Factory.CreateObject<HorStackedMenuItem>(new Dictionary<string, object>()
+            {
+                { "X", "100" }, { "Y", "100" }, { "CommandName", "pick" }, { "BroadcastMsg", "true" },
+                { "CommandMsg", new MessageArgs() { From = "stack", To = "All", Title = "Picked" } }
+            });
+            stack.AddChild(layer.Factory.CreateObject<ImageMenuItem>(new Dictionary<string, object>() { { "Image", "Red" }, { "Width", "40" }, { "Height", "30" } }));
+            layer.Frames();
+            // The native point (105, 105) shows 60 pixels lower in this window.
+            layer.Click(105, 165, 1);
+            Assert.True(stack.Selected);
+            Assert.Single(layer.Messages, m => m.Title == "Picked");
         }
 
         [Fact]
@@ -201,8 +233,14 @@ namespace Evlalin.Tests
             var panel = layer.Create<InGameMenuBase>(@"{ ""ObjectType"": ""Evlalin.Main.Menus.InGameMenuBase"", ""Args"": { ""ColWidthCount"": ""4"" },
                 ""Children"": [ { ""ObjectType"": ""Evlalin.Main.Menus.PercentBar"", ""Args"": { ""Height"": ""10"", ""Step"": ""100"",
                     ""GoodTexture"": ""Green"", ""WarningTexture"": ""Orange"", ""CriticalTexture"": ""Red"", ""LowGoodPercent"": ""60"", ""LowWarningPercent"": ""25"",
+                    ""ValueUpdateMsg"": ""{ \""Title\"": \""Health\"", \""ValueName\"": \""Value\"" }"" } },
+                  { ""ObjectType"": ""Evlalin.Main.Menus.PercentBar"", ""Args"": { ""Height"": ""10"", ""Step"": ""100"",
+                    ""GoodTexture"": ""Green"", ""WarningTexture"": ""Orange"", ""LowGoodPercent"": ""60"", ""LowWarningPercent"": ""25"",
                     ""ValueUpdateMsg"": ""{ \""Title\"": \""Health\"", \""ValueName\"": \""Value\"" }"" } } ] }");
             var bar = (PercentBar)panel.GetChildren()[0];
+            var noCritical = (PercentBar)panel.GetChildren()[1];
+            noCritical.Total = 100;
+            noCritical.FastSetValue(100);
             bar.Total = 100;
             bar.FastSetValue(100);
             layer.Frames();
@@ -216,6 +254,8 @@ namespace Evlalin.Tests
             layer.Frames(10);
             Assert.Equal(Color.Red, layer.Pixel(8, 8));
             Assert.Equal(20, bar.CurrentValue);
+            // Without a critical texture the warning band reaches down to 0.
+            Assert.Equal(Color.Orange, layer.Pixel(8, 8 + 15));
         }
 
         [Fact]

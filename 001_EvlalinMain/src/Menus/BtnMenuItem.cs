@@ -220,14 +220,17 @@ namespace Evlalin.Main.Menus
                         _curState = BtnStates.Normal;
                     }
 
-                    // Touch is consulted only when the mouse left the state at Pushed. An empty
-                    // touch collection counts as a release.
-                    if (_curState == BtnStates.Pushed)
+                    // Touch is consulted only when the mouse left the state at Pushed, and only
+                    // while the panel reports touches. A touch reported as released counts as
+                    // lifted.
+                    if (_curState == BtnStates.Pushed && touches.Count > 0)
                     {
                         bool foundInBtn = false;
                         bool foundNotInBtn = false;
                         foreach (var l in touches)
                         {
+                            if (l.State == TouchLocationState.Released)
+                                continue;
                             if (_clickRec.Contains(l.Position))
                             {
                                 foundInBtn = true;
@@ -237,7 +240,7 @@ namespace Evlalin.Main.Menus
                                 foundNotInBtn = true;
                             }
                         }
-                        //no touches remain
+                        //every touch was lifted
                         //so the user released the touch
                         if (!foundInBtn && !foundNotInBtn)
                         {
@@ -336,8 +339,9 @@ namespace Evlalin.Main.Menus
         public void Deselect()
         {
             Selected = false;
-            // This also leaves Disabled, regardless of AllRequiredFields.
-            _curState = BtnStates.Normal;
+            // A button disabled for missing required fields stays Disabled.
+            if (_curState != BtnStates.Disabled)
+                _curState = BtnStates.Normal;
         }
     }
 }

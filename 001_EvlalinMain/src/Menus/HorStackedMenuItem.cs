@@ -18,8 +18,8 @@ namespace Evlalin.Main.Menus
     /// its total height.  The longest child determines its height.
     /// 
     /// A HorStackedMenuItem calculates the width of all its children when determining
-    /// its totla width. The sum of each individual width of its children determines the 
-    /// width of the HorStackedMenuItem.
+    /// its totla width. The sum of each individual width of its children, with the spacing
+    /// between them, determines the width of the HorStackedMenuItem.
     /// </summary>
     public class HorStackedMenuItem : GameObject, ISelectableMenuItem
     {
@@ -88,7 +88,7 @@ namespace Evlalin.Main.Menus
         public override void AddChild(IGameObject child)
         {
             base.AddChild(child);
-            _clickRec = new Rectangle(X, Y, GetWidth(), GetHeight());
+            _clickRec = _engine.ConvertNativeToScreen(new Rectangle(X, Y, GetWidth(), GetHeight()));
         }
 
         //****************************************
@@ -110,6 +110,8 @@ namespace Evlalin.Main.Menus
 
             if (args.ContainsKey(ARG_CommandMsg) && args[ARG_CommandMsg] is MessageArgs)
                 CommandMsg = (MessageArgs)args[ARG_CommandMsg];
+
+            Configurable.InitBool(args, ARG_BroadcastMsg, ref _broadcastMsg);
 
             _selectedTexture = Configurable.InitTexture(args, ARG_SelectedTexture, _engine);
             // The click area is kept in screen coordinates, since Click tests it against the click
@@ -185,12 +187,12 @@ namespace Evlalin.Main.Menus
         public int GetWidth()
         {
             var w = 0;
-            // The sum of the children's widths, with _spacing not included.
+            // The sum of the children's widths, with _spacing between each two of them.
             foreach(var c in _children.Where(c => c is IMenuItem).Select(c => c as IMenuItem))
             {
                 w += c.GetWidth();
             }
-            return w;
+            return w + _spacing * Math.Max(_children.Count(c => c is IMenuItem) - 1, 0);
         }
 
 

@@ -211,8 +211,8 @@ namespace Evlalin.Main.Menus
                 return (int)h;
             }
 
-            //calculate the min necessary height
-            var menuHeight = (_pixelPaddingTop != null ? (int)_pixelPaddingTop : _pixelPadding);
+            //calculate the min necessary height; the paddings are added by the callers
+            var menuHeight = 0;
             bool isFirst = true;
             //Defered Execution --> Effectively cached as long as we don't modify the list
             //NOTE: if we SetMenuPositions() we MUST re-cache the array, since it calls Y+=h
@@ -224,7 +224,6 @@ namespace Evlalin.Main.Menus
                 else menuHeight += _itemSpacing;
                 menuHeight += c.GetHeight();
             }
-            menuHeight += (_pixelPaddingBottom != null) ? (int)_pixelPaddingBottom : _pixelPadding;
             return menuHeight;
         }
 
@@ -388,8 +387,10 @@ namespace Evlalin.Main.Menus
                 /*********************/
                 case MenuVertAlignment.Bottom:
                     // Bottom alignment subtracts the full total height, margins and borders
-                    // included.
-                    _y = _engine.NativeHeight - GetTotalHeight()
+                    // included, then steps back in past the top margin and border.
+                    _y = _engine.NativeHeight - GetTotalHeight() +
+                        (_pixelMarginTop != null ? (int)_pixelMarginTop : _pixelMargin) +
+                        (_boarderWidthTop != null ? (int)_boarderWidthTop : _boarderWidth)
                         #region CameraY
                         + (int)(_engine.Camera?.Position.Y ?? 0);
                         #endregion

@@ -108,7 +108,7 @@ namespace Evlalin.Main.Menus
             var isize = _font.MeasureString(input);
 
             // no need to break shit up, YAY :)
-            if (isize.X < width && !input.Contains("<br>"))
+            if (isize.X < width && !input.ToLower().Contains("<br>"))
             {
                 var res = new List<string>();
                 res.Add(input);
@@ -137,7 +137,9 @@ namespace Evlalin.Main.Menus
                 var size = _font.MeasureString($"{sb} {words[i]} ");
                 if (size.X > _availableWidth)
                 {
-                    lines.Add(sb.ToString());
+                    // An empty buffer, as before a first wide word, makes no line.
+                    if (sb.Length > 0)
+                        lines.Add(sb.ToString());
                     sb.Clear();
                     sb.Append(words[i]);
                     i++;

@@ -197,7 +197,8 @@ namespace Evlalin.Main.Menus
             if (_criticalTexture != null || (_goodTexture == null && _warningTexture == null))
                 return _criticalTexture;
 
-            return null;
+            // Good and warning set without critical: the warning band reaches down to 0.
+            return _warningTexture;
         }
 
         protected int GetCurWidth()

@@ -40,6 +40,10 @@ namespace Evlalin.Main.Menus.CommandMenus
         /// </summary>
         public Rectangle _drawRec;
         protected bool _pressedDown = false;
+        /// <summary>
+        /// Whether the last checked update read a press, so a press is known to begin inside.
+        /// </summary>
+        private bool _wasDown = false;
 
         protected Color? _disabledColor = default(Color?);
         protected Color? _selectedColor = default(Color?);
@@ -148,10 +152,10 @@ namespace Evlalin.Main.Menus.CommandMenus
                     var touch = Microsoft.Xna.Framework.Input.Touch.TouchPanel.GetState();
                     foreach (var t in touch)
                     {
-                        // Only the first touch in Pressed state counts. MonoGame reports Pressed
-                        // only in the frame a touch begins, and later frames report Moved, so a
-                        // held touch reads as released on the next update.
-                        if (t.State == Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Pressed)
+                        // The first touch still down counts. MonoGame reports Pressed only in the
+                        // frame a touch begins and Moved in later frames, so both mean held.
+                        if (t.State == Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Pressed ||
+                            t.State == Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Moved)
                         {
                             loc = t.Position;
                             l = true;
@@ -163,8 +167,8 @@ namespace Evlalin.Main.Menus.CommandMenus
                 if (CurState == ToggleMenuItemState.Normal)
                 {
                     // A press must start inside the rectangle. Moving outside while held cancels
-                    // it, and a release anywhere else toggles.
-                    if (l && !_pressedDown && _drawRec.Contains(loc))
+                    // it, and a release after that toggles.
+                    if (l && !_wasDown && !_pressedDown && _drawRec.Contains(loc))
                     {
                         _pressedDown = true;
                     }
@@ -187,7 +191,7 @@ namespace Evlalin.Main.Menus.CommandMenus
                 }
                 else if (CurState == ToggleMenuItemState.Selected)
                 {
-                    if (l && !_pressedDown && _drawRec.Contains(loc))
+                    if (l && !_wasDown && !_pressedDown && _drawRec.Contains(loc))
                     {
                         _pressedDown = true;
                     }
@@ -206,6 +210,7 @@ namespace Evlalin.Main.Menus.CommandMenus
                         _pressedDown = false;
                     }
                 }
+                _wasDown = l;
             }
         }
 
