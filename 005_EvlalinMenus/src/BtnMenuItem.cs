@@ -138,10 +138,10 @@ namespace Evlalin.Menus
 
             _fontScale = base._engine.Scale;
 
-            // This centres the button in the width given by SetPosition, using Height as the
-            // button's width in the calculation. For example, an available width of 300 and a
-            // Height of 40 give an edge of 130, so the button starts at X + 130.
-            int btnEdgeWidth = (_availableWidth - Height) / 2;
+            // This centres the button in the width given by SetPosition. For example, an
+            // available width of 300 and a Width of 40 give an edge of 130, so the button starts
+            // at X + 130.
+            int btnEdgeWidth = (_availableWidth - Width) / 2;
             int btnX = X + btnEdgeWidth;
             
             _drawRec = base._engine.ConvertNativeToScreen(new Rectangle(
@@ -218,15 +218,18 @@ namespace Evlalin.Menus
                         _curState = BtnStates.Normal;
                     }
 
-                    // Touch is checked only when the mouse left the state Pushed. No touches at
-                    // all counts as the finger lifting, which selects the button. Touches only off
-                    // the button cancel the push.
-                    if (_curState == BtnStates.Pushed)
+                    // Touch is checked only when the mouse left the state Pushed, and only while
+                    // the panel reports touches. Every touch released counts as the finger
+                    // lifting, which selects the button. Touches only off the button cancel the
+                    // push.
+                    if (_curState == BtnStates.Pushed && tc.Count > 0)
                     {
                         bool onButton = false;
                         bool offButton = false;
                         foreach (TouchLocation tl in tc)
                         {
+                            if (tl.State == TouchLocationState.Released)
+                                continue;
                             if (_drawRec.Contains(tl.Position))
                             {
                                 onButton = true;
@@ -237,8 +240,6 @@ namespace Evlalin.Menus
                             }
                         }
 
-                        // With a mouse-started push and no touches, this also selects the button
-                        // on the same frame, without waiting for the mouse release.
                         if (!onButton && !offButton)
                         {
                             Select();

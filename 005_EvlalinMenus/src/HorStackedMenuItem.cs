@@ -67,6 +67,7 @@ namespace Evlalin.Menus
                 CommandName = args[ARG_CommandName] as string;
             if (args.ContainsKey(ARG_CommandMsg) && args[ARG_CommandMsg] is MessageArgs)
                 CommandMsg = args[ARG_CommandMsg] as MessageArgs;
+            args.InitBool(ARG_BroadcastMsg, ref _broadcastMsg);
 
             _selectedTexture = InitTexture(args, ARG_SelectedTexture, base._engine);
 
@@ -137,7 +138,8 @@ namespace Evlalin.Menus
                 width += item.GetWidth();
             }
 
-            return width;
+            // The spacing between each two children is part of the row.
+            return width + _spacing * Math.Max(stackedItems.Count() - 1, 0);
         }
 
         public void SetPosition(int x, int y, int availableWidth)
@@ -165,8 +167,7 @@ namespace Evlalin.Menus
                     remainingWidth -= itemOccupiedWidth;
                 }
             }
-            // The click rectangle width is the sum of the children's widths only, so the gaps
-            // between them are not counted.
+            // The click rectangle spans the children and the gaps between them.
             _clickRec = _engine.ConvertNativeToScreen(new Rectangle(X, Y
                        , GetWidth(), GetHeight()));
         }

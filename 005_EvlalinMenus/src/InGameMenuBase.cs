@@ -237,7 +237,8 @@ namespace Evlalin.Menus
             switch (_verticalAlign)
             {
                 case MenuVertAlignment.Bottom:
-                    _y = _engine.NativeHeight - GetTotalHeight() + (int)(_engine.Camera?.Position.Y ?? 0.0f);
+                    _y = _engine.NativeHeight - GetTotalHeight() + (_pixelMarginTop ?? _pixelMargin) + (_boarderWidthTop ?? _boarderWidth) +
+                        (int)(_engine.Camera?.Position.Y ?? 0.0f);
                     break;
                 case MenuVertAlignment.Center:
                     int rowPixOffset = (_engine.NativeHeight - GetContentHeight()) / 2;
@@ -352,7 +353,7 @@ namespace Evlalin.Menus
             }
             else
             {
-                int size = _pixelPaddingTop ?? _pixelPadding;
+                int size = 0;
 
                 bool first = true;
                 IMenuItem[] items = _children.Where(x => x is IMenuItem).Select(x => x as IMenuItem).ToArray();
@@ -363,7 +364,6 @@ namespace Evlalin.Menus
                     size += item.GetHeight();
                 }
 
-                size += _pixelPaddingBottom ?? _pixelPadding;
                 return size;
             }
         }

@@ -97,7 +97,7 @@ namespace Evlalin.Menus
         {
             float length = _font.MeasureString(input).X;
             // Quick path: text that fits and has no break token is returned as a single line.
-            if (length < width && !input.Contains("<br>"))
+            if (length < width && !input.ToLower().Contains("<br>"))
             {
                 List<string> rtn = new List<string>();
                 rtn.Add(input);
@@ -120,7 +120,9 @@ namespace Evlalin.Menus
                 }
                 else if (_font.MeasureString(string.Format("{0} {1} ", sb, words[j])).X > _availableWidth)
                 {
-                    lines.Add(sb.ToString());
+                    // An empty buffer, as before a first wide word, makes no line.
+                    if (sb.Length > 0)
+                        lines.Add(sb.ToString());
                     sb.Clear();
                     sb.Append(words[j]);
                     j++;

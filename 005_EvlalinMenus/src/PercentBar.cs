@@ -172,7 +172,8 @@ namespace Evlalin.Menus
             if (per > _lowGoodPercent && _goodTexture != null || (_warningTexture == null && _criticalTexture == null)) return _goodTexture;
             if (per > _lowWarningPercent && _warningTexture != null || (_goodTexture == null && _criticalTexture == null)) return _warningTexture;
             if (_criticalTexture != null || (_goodTexture == null && _warningTexture == null)) return _criticalTexture;
-            return null;
+            // Good and warning set without critical: the warning band reaches down to 0.
+            return _warningTexture;
         }
 
         /// <summary>

@@ -118,7 +118,7 @@ namespace Evlalin.Menus.CommandMenus
                     TouchCollection tc = TouchPanel.GetState();
                     foreach (TouchLocation loc in tc)
                     {
-                        if (loc.State == TouchLocationState.Pressed)
+                        if (loc.State == TouchLocationState.Pressed || loc.State == TouchLocationState.Moved)
                         {
                             position = loc.Position;
                             clicked = true;
@@ -179,12 +179,11 @@ namespace Evlalin.Menus.CommandMenus
             base.Draw(drawArgs);
             Texture2D tx = _normalTexture;
             Color color = Color.White;
-            // A state texture is preferred; without one, the matching tint must have been
-            // supplied.
+            // A state texture is preferred; without one, the matching tint is used, or white.
             if (CurState == ToggleMenuItemState.Selected && _selectedTexture != null) tx = _selectedTexture;
-            else if (CurState == ToggleMenuItemState.Selected) color = _selectedColor.Value;
+            else if (CurState == ToggleMenuItemState.Selected) color = _selectedColor ?? Color.White;
             else if (CurState == ToggleMenuItemState.Disabled && _disabledTexture != null) tx = _disabledTexture;
-            else if (CurState == ToggleMenuItemState.Disabled) color = _disabledColor.Value;
+            else if (CurState == ToggleMenuItemState.Disabled) color = _disabledColor ?? Color.White;
 
             drawArgs.SpriteBatch.Draw(tx, _drawRec, null, color, 0, Vector2.Zero, SpriteEffects.None, Z);
         }

@@ -52,6 +52,7 @@ namespace Evlalin.Menus.CommandMenus
 
             if (args.ContainsKey(ARG_CommandName) && args[ARG_CommandName] is string) CommandName = args[ARG_CommandName] as string;
             if (args.ContainsKey(ARG_CommandMsg) && args[ARG_CommandMsg] is MessageArgs) CommandMsg = args[ARG_CommandMsg] as MessageArgs;
+            args.InitBool(ARG_BroadcastMsg, ref _broadcastMsg);
             _selectedTexture = args.InitTexture(ARG_SelectedTexture, _engine);
 
             // Click rectangle is offset by the camera so clicks in screen space hit the item;
@@ -84,7 +85,7 @@ namespace Evlalin.Menus.CommandMenus
             base.Update(updateArgs);
             _lastTime = updateArgs.GameTime;
             // A selection expires after _selectedDurationMs, measured in game time.
-            if (Selected && (_timeSelected - _lastTime.TotalGameTime).TotalMilliseconds > _selectedDurationMs)
+            if (Selected && (_lastTime.TotalGameTime - _timeSelected).TotalMilliseconds > _selectedDurationMs)
             {
                 Deselect();
             }
