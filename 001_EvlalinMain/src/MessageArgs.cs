@@ -85,8 +85,8 @@ namespace Evlalin.Main
                     return false;
 
                 // Values are compared by their ToString text, so 1 and "1" count as equal; a null
-                // value on this side matches anything, while a null on the other side throws.
-                if(value.Value != null && value.Value.ToString() != d2[value.Key].ToString())
+                // value on this side matches anything, while a null on the other side does not.
+                if(value.Value != null && value.Value.ToString() != d2[value.Key]?.ToString())
                     return false;
             }
 

@@ -57,6 +57,8 @@ namespace Evlalin.Tests
         public void APlaylistPlaysFromAStartMessageByObjectOrConfigNameOrFromTheStartMsg()
         {
             var (layer, player) = Player();
+            layer.Disbatch("Test", "Player", "PlaybackStart", null);
+            Assert.Equal(PlayerStates.Stopped, player.GetPlayerState());
             var empty = new MediaPlaylist(new Dictionary<string, object>() { { "Name", "Empty" } }, layer);
             layer.Disbatch("Test", "Player", "PlaybackStart", new Dictionary<string, object>() { { "Playlist", empty } });
             layer.Frames(2);
@@ -68,10 +70,19 @@ namespace Evlalin.Tests
 
             var cued = (MediaPlayer)layer.Factory.CreateObject<MediaPlayer>(new Dictionary<string, object>()
             {
-                { "Name", "Cued" }, { "Playlist", layer.GetObjectByConfigName("Show") }, { "StartMsg", new MessageArgs() { Title = "Action" } }
+                { "Name", "Cued" }, { "Playlist", layer.GetObjectByConfigName("Show") },
+                { "StartMsg", new MessageArgs() { Title = "Action", Args = new Dictionary<string, object>() { { "Scene", "1" } } } }
             });
-            layer.Disbatch("Director", "All", "Action", null);
+            layer.Disbatch("Director", "All", "Action", new Dictionary<string, object>() { { "Scene", null } });
+            Assert.Equal(PlayerStates.Stopped, cued.GetPlayerState());
+            layer.Disbatch("Director", "All", "Action", new Dictionary<string, object>() { { "Scene", "1" } });
             Assert.Equal(PlayerStates.Playing, cued.GetPlayerState());
+
+            // A player with no playlist ends at once.
+            var bare = (MediaPlayer)layer.Factory.CreateObject<MediaPlayer>(new Dictionary<string, object>() { { "Name", "Bare" } });
+            bare.Play();
+            layer.Frames();
+            Assert.Equal(PlayerStates.Stopped, bare.GetPlayerState());
         }
 
         [Fact]
@@ -127,6 +138,7 @@ namespace Evlalin.Tests
             Assert.DoesNotContain(layer.Messages, m => m.Title == "Cue");
             layer.Frames(4);
             Assert.Single(layer.Messages, m => m.Title == "Cue" && m.From == "Slide");
+            Assert.Equal(SlideMedia.DEFAULT_Duration * 1000, new SlideMedia(new Dictionary<string, object>() { { "TextureName", "Navy" } }, layer).Duration);
             Assert.Throws<ArgumentException>(() => new SlideMedia(new Dictionary<string, object>() { { "TextureName", "NoSuchTexture" } }, layer));
         }
     }

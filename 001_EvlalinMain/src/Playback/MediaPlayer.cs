@@ -140,8 +140,8 @@ namespace Evlalin.Main.Playback
 		}
 		
 		/// <summary>
-		/// Starts at index 0 when no media is loaded, otherwise moves one on. Past the last segment
-		/// the player stops and broadcasts the end message.
+		/// Starts at index 0 when no media is loaded, otherwise moves one on. Past the last segment,
+		/// or without a playlist, the player stops and broadcasts the end message.
 		/// </summary>
 		protected IMedia LoadNextSegment()
 		{
@@ -150,7 +150,7 @@ namespace Evlalin.Main.Playback
 			else
 				_mediaIndex++;
 
-			if(_mediaIndex >= _playList.Media.Count)
+			if(_playList == null || _mediaIndex >= _playList.Media.Count)
 			{
 				// Finished playing the playlist
 				Stop(true);
@@ -208,7 +208,7 @@ namespace Evlalin.Main.Playback
 				if (_startMsgDesc.AreEqual(msgArgs)) Play();
 			}
 
-			if (msgArgs.To == Name && msgArgs.Title == ARG_MSG_TITLE_Start)
+			if (msgArgs.To == Name && msgArgs.Title == ARG_MSG_TITLE_Start && msgArgs.Args != null)
 			{
 				if (msgArgs.Args.ContainsKey(ARG_MSG_ARG_Start_Playlist))
 				{

@@ -54,13 +54,15 @@ namespace Evlalin.Main.Playback.Media
                 _slideTexture = layer.GetTexture(args[ARG_TextureName] as string);
 
             // "Duration" is in seconds and is stored as milliseconds; for example, 3 becomes 3000.
-            // "DurationMs" is read afterwards, so it wins when both are given.
-            double tmp = 0;
+            // Without it the slide lasts DEFAULT_Duration seconds. "DurationMs" is read
+            // afterwards, so it wins when both are given.
+            double tmp = DEFAULT_Duration;
             Configurable.InitDouble(args, ARG_Duration, ref tmp);
             _Duration = tmp * 1000; 
             Configurable.InitDouble(args, ARG_DurationMs, ref _Duration);
             
             Configurable.InitBool(args, ARG_Skippable, ref _Skippable);
+            Configurable.InitInt(args, ARG_Order, ref _Order);
 
             _slideText = Configurable.InitString(ARG_Text, args);
             _font = Configurable.InitFont(args, ARG_Font, layer);
