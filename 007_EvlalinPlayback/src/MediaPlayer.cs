@@ -146,9 +146,9 @@ namespace Evlalin.Playback
             if (_curMedia == null) _mediaIndex = 0;
             else _mediaIndex++;
 
-            // Running past the last item, including an empty playlist, stops playback and sends
-            // the finished broadcast.
-            if (_mediaIndex >= _playList.Media.Count)
+            // Running past the last item, including an empty or missing playlist, stops playback
+            // and sends the finished broadcast.
+            if (_playList == null || _mediaIndex >= _playList.Media.Count)
             {
                 Stop(true);
                 return null;
@@ -186,21 +186,20 @@ namespace Evlalin.Playback
                 // The pause length is added to the segment start so the time spent paused does not
                 // count toward Duration. Paused from 10 s to 13 s, a start of 8 s becomes 11 s.
                 TimeSpan pauseSplit = _curTime - _pauseStartTime;
-                _playStartTime -= pauseSplit;
+                _playStartTime += pauseSplit;
             }
         }
 
         public override void Message(MessageArgs msgArgs)
         {
-            // Matching here uses == on MessageArgs, while playlist changes below use AreEqual.
+            // The start message is matched with AreEqual, as the playlist changes below are.
             if (_startMsgDesc != null)
             {
-                if (_startMsgDesc == msgArgs) Play();
+                if (_startMsgDesc.AreEqual(msgArgs)) Play();
             }
             //Check for the play list change message
-            if (msgArgs.To == this.Name && msgArgs.Title == ARG_MSG_TITLE_Start)
+            if (msgArgs.To == this.Name && msgArgs.Title == ARG_MSG_TITLE_Start && msgArgs.Args != null)
             {
-                // Args must be non-null here, or ContainsKey throws.
                 if (msgArgs.Args.ContainsKey(ARG_MSG_ARG_Start_Playlist))
                 {
                     Play(msgArgs.Args[ARG_MSG_ARG_Start_Playlist] as IPlaylist);
@@ -248,13 +247,13 @@ namespace Evlalin.Playback
                 if (finishedPlaying) _engine.Disbatch(_endBroadcastMsg);
                 else
                 {
-                    // When Args is non-null this writes "NotFinished" into the configured
-                    // message's own dictionary, so the key stays on later finished broadcasts as
-                    // well.
+                    // "NotFinished" goes into a copy of the configured Args, so later finished
+                    // broadcasts stay as configured.
                     Dictionary<string, object> msgArgs = _endBroadcastMsg.Args;
                     if (msgArgs == null) msgArgs = new Dictionary<string, object>();
+                    else msgArgs = new Dictionary<string, object>(msgArgs);
                     msgArgs["NotFinished"] = null;
-                    _engine.Disbatch(_endBroadcastMsg.From, _endBroadcastMsg.To, _endBroadcastMsg.From, msgArgs);
+                    _engine.Disbatch(_endBroadcastMsg.From, _endBroadcastMsg.To, _endBroadcastMsg.Title, msgArgs);
                 }
                 // Clearing the media makes the next Play start the playlist from the first item.
                 _curMedia = null;
@@ -267,42 +266,40 @@ namespace Evlalin.Playback
         }
 
         /// <summary>
-        /// Earlier durations are in milliseconds but are added to seconds of the current segment,
-        /// and the sum is truncated to whole seconds.
+        /// Earlier durations, kept in milliseconds, are added as seconds to the seconds of the
+        /// current segment, and the sum is truncated to whole seconds.
         /// </summary>
         public TimeSpan GetPosition()
         {
             double seconds = 0;
             for (int i = 0; i < _mediaIndex; i++)
             {
-                seconds += _playList.Media[i].Duration;
+                seconds += _playList.Media[i].Duration / 1000;
             }
             seconds += (_curTime - _playStartTime).TotalSeconds;
             return new TimeSpan(0, 0, (int)seconds);
         }
         /// <summary>
-        /// The sum is of Duration values, which are milliseconds, but it is built into a TimeSpan
-        /// as seconds.
+        /// The sum is of Duration values, which are milliseconds, converted to seconds.
         /// </summary>
         public TimeSpan GetDuration()
         {
             double seconds = 0;
             foreach (var seg in _playList.Media)
             {
-                seconds += seg.Duration;
+                seconds += seg.Duration / 1000;
             }
             return new TimeSpan(0, 0, (int)seconds);
         }
         public TimeSpan GetTimeLeft()
         {
             double seconds = 0;
-            // This loop starts past its bound, so it never runs; only the elapsed seconds of the
-            // current segment are returned.
-            for (int i = (_mediaIndex + 1); i < _mediaIndex; i++)
+            // The segments after the current one, then what is left of the current one.
+            for (int i = (_mediaIndex + 1); i < _playList.Media.Count; i++)
             {
-                seconds += _playList.Media[i].Duration;
+                seconds += _playList.Media[i].Duration / 1000;
             }
-            seconds += (_curTime - _playStartTime).TotalSeconds;
+            if (_curMedia != null) seconds += _curMedia.Duration / 1000 - (_curTime - _playStartTime).TotalSeconds;
             return new TimeSpan(0, 0, (int)seconds);
         }
         #endregion

@@ -75,10 +75,9 @@ namespace Evlalin.Playback.Media
             if (args.ContainsKey(ARG_TextureName) && args[ARG_TextureName] is string) _slideTexture = layer.GetTexture(args[ARG_TextureName] as string);
 
             //Duration in milliseconds
-            double durationInSeconds = 0;
+            double durationInSeconds = DEFAULT_Duration;
             // Duration arrives in seconds and is stored in milliseconds; a Duration of 2.5 becomes
-            // 2500. If the key is absent, durationInSeconds stays 0 and the default is replaced by
-            // 0 ms.
+            // 2500. If the key is absent, the slide lasts DEFAULT_Duration seconds.
             Configurable.InitDouble(args, ARG_Duration, ref durationInSeconds);
             _Duration = durationInSeconds * 1000.0;//convert to milliseconds
 
