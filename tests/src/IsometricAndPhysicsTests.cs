@@ -1,9 +1,16 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Text;
+using System.Xml.Linq;
 using Evlalin.Isometric;
 using Evlalin.Main;
+using Evlalin.Main.Tiled;
 using Evlalin.Physics;
 using Evlalin.Physics.Components;
+using FarseerPhysics.Collision.Shapes;
+using FarseerPhysics.Dynamics;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -38,6 +45,39 @@ namespace Evlalin.Tests
             Assert.Equal(Color.Red, layer.Pixel(105, 55));
             Assert.Equal(Color.Lime, layer.Pixel(145, 75));
             Assert.Equal(Color.Black, layer.Pixel(125, 55));
+        }
+
+        [Fact]
+        public void ATiledMapTakesEachCellsImageFromTheTilesetHoldingItsIdAndReadsPathsAndNumbersAsWritten()
+        {
+            var layer = new TestLayer();
+            var map = new TiledMap(XElement.Parse(@"<map width=""2"" height=""1"" tilewidth=""32"" tileheight=""32"">
+                <tileset firstgid=""1"" name=""a""><tile id=""0""><image source=""Content/Red.png""/></tile></tileset>
+                <tileset firstgid=""2"" name=""b""><tile id=""0""><image source=""Content/Blue.png""/></tile></tileset>
+                <layer name=""ground""><data encoding=""csv"">1,2</data></layer></map>"), layer);
+            map.CreateMapObjects(32, 32, 10, 10, 0);
+            layer.Frames();
+            Assert.Equal(Color.Red, layer.Pixel(15, 15));
+            Assert.Equal(Color.Blue, layer.Pixel(47, 15));
+
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var tile = new Tile(XElement.Parse(@"<tile id=""0""><image source=""../Textures/Stone.png""/><object x=""1.5"" y=""2"" width=""10.25"" height=""4""/></tile>"));
+                Assert.Equal(@"..\Textures\Stone", tile.Source);
+                Assert.Equal(1.5f, tile.TileCollisionDesc[0].X);
+                Assert.Equal(10.25f, tile.TileCollisionDesc[0].Width);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            var wrapped = new Evlalin.Isometric.TiledMaps.TileSet(new MemoryStream(Encoding.UTF8.GetBytes(
+                @"<doc><tileset name=""w""><tile id=""0""><image source=""Red.png""/></tile></tileset></doc>")));
+            Assert.Equal("w", wrapped.Name);
+            Assert.Single(wrapped.Tiles);
         }
 
         private static (TestLayer, IPhysicsWorld) World(string gravity)
@@ -80,6 +120,19 @@ namespace Evlalin.Tests
             var x = box.GameObject.X;
             layer.Frames(5);
             Assert.Equal(x, box.GameObject.X);
+        }
+
+        [Fact]
+        public void ATurnedObjectsColliderIsTurnedOnceByItsBody()
+        {
+            var (layer, world) = World("");
+            var obj = layer.Create<IGameObject>(@"{ ""ObjectType"": ""Evlalin.Main.GameObject"",
+                ""Args"": { ""Name"": ""plank"", ""X"": ""100"", ""Y"": ""100"", ""Width"": ""64"", ""Height"": ""16"", ""Rotation"": ""0.5"" },
+                ""Children"": [ { ""ObjectType"": ""Evlalin.Physics.Components.ColliderComponent"", ""Args"": { ""IgnoreGravity"": ""true"" } } ] }");
+            var shape = (PolygonShape)TestLayer.Field(obj.Components[0], "_shape");
+            Assert.Equal(0.5f, ((Body)TestLayer.Field(obj.Components[0], "_body")).Rotation);
+            Assert.Equal(0f, shape.Vertices.Min(v => v.X), 4);
+            Assert.Equal(0f, shape.Vertices.Min(v => v.Y), 4);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -17,9 +18,9 @@ namespace Evlalin.Main.Tiled
             Name = element.Attribute("name")?.Value ?? "";
             Width = int.Parse(element.Attribute("width")?.Value ?? "1");
             Height = int.Parse(element.Attribute("height")?.Value ?? "1");
-            // Missing offsets default to 1, not 0.
-            OffsetX = int.Parse(element.Attribute("offsetx")?.Value ?? "1");
-            OffsetY = int.Parse(element.Attribute("offsety")?.Value ?? "1");
+            // Offsets may be fractional, and missing ones are 0.
+            OffsetX = float.Parse(element.Attribute("offsetx")?.Value ?? "0", CultureInfo.InvariantCulture);
+            OffsetY = float.Parse(element.Attribute("offsety")?.Value ?? "0", CultureInfo.InvariantCulture);
             var data = element.Element("data");
             var encoding = data.Attribute("encoding")?.Value;
             if (encoding == "csv")

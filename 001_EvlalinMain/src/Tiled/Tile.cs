@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -26,7 +27,7 @@ namespace Evlalin.Main.Tiled
             if (this.Source[0] == '/')
                 this.Source = this.Source.Substring(1);
             if (this.Source.Contains("."))
-                this.Source = this.Source.Split('.')[0];
+                this.Source = System.IO.Path.ChangeExtension(this.Source, null);
             // Slashes become backslashes in the asset path.
             this.Source = this.Source.Replace('/', '\\');
             var objectNodes = tileNode.Elements("object");
@@ -35,10 +36,10 @@ namespace Evlalin.Main.Tiled
             {
                 var desc = new TileCollisonDesc()
                 {
-                    X = float.Parse(obj.Attribute("x")?.Value ?? "0"),
-                    Y = float.Parse(obj.Attribute("y")?.Value ?? "0"),
-                    Width = float.Parse(obj.Attribute("width")?.Value ?? "0"),
-                    Height = float.Parse(obj.Attribute("height")?.Value ?? "0")
+                    X = float.Parse(obj.Attribute("x")?.Value ?? "0", CultureInfo.InvariantCulture),
+                    Y = float.Parse(obj.Attribute("y")?.Value ?? "0", CultureInfo.InvariantCulture),
+                    Width = float.Parse(obj.Attribute("width")?.Value ?? "0", CultureInfo.InvariantCulture),
+                    Height = float.Parse(obj.Attribute("height")?.Value ?? "0", CultureInfo.InvariantCulture)
                 };
                 tileDescList.Add(desc);
             }

@@ -70,8 +70,9 @@ namespace Evlalin.Main.Tiled
 			{
 				var source = tileSetElement.Attribute("source")?.Value;
 				var firstGid = int.Parse(tileSetElement.Attribute("firstgid")?.Value ?? "0");
-				// Each tileset is read from its own file, named by its source attribute.
-				var setObj = _layer.FileSystem.GetFileStream(source);
+				// Each tileset is read from its own file, named by its source attribute, or from
+				// the element itself when it is embedded in the map.
+				var setObj = source != null ? _layer.FileSystem.GetFileStream(source) : new MemoryStream(System.Text.Encoding.UTF8.GetBytes(tileSetElement.ToString()));
 				var set = new TileSet(setObj, firstGid);
 				tileSets.Add(set);
 			}
@@ -126,8 +127,10 @@ namespace Evlalin.Main.Tiled
 			args.Add("Height", tileHeight);
 			var go = _layer.Factory.CreateObject<GameObject>(args);
 
-			// Find the image for this tileset
-			var tile = TileSets[0].Tiles.Where(x => x.ID + 1 == id).FirstOrDefault();
+			// Find the image in the tileset that holds this id: the last one whose first gid is
+			// not above it
+			var tileSet = TileSets.Where(x => x.FirstGid <= id).OrderBy(x => x.FirstGid).Last();
+			var tile = tileSet.Tiles.Where(x => x.ID + tileSet.FirstGid == id).FirstOrDefault();
 
 			// This key matches SpriteTextureCollection's ARG_Texture prefix, so the tile image
 			// becomes that component's only frame. It is added after CreateObject, so only the

@@ -82,7 +82,9 @@ namespace Evlalin.Physics.Components
 
 			// The centre offset by the half-extents puts the rectangle's corner at the body
 			// origin, so the body position maps to the object's top-left point.
-			Vertices verts = PolygonTools.CreateRectangle(simWidth, simHeight, new Vector2(simWidth, simHeight), GameObject.Rotation);
+			// The shape stays unturned in body space; the body's transform below carries the
+			// rotation.
+			Vertices verts = PolygonTools.CreateRectangle(simWidth, simHeight, new Vector2(simWidth, simHeight), 0);
 			
 			_shape = new PolygonShape(verts, _density);
 			// The offset shifts the body from the object's position; Update subtracts it again

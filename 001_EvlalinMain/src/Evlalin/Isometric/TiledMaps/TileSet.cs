@@ -26,8 +26,8 @@ namespace Evlalin.Isometric.TiledMaps
             TileHeight = int.Parse(tileset.Attribute("tileheight")?.Value ?? "0");
             Columns = int.Parse(tileset.Attribute("columns")?.Value ?? "0");
             Tiles = new List<Main.Tiled.Tile>();
-            // Tiles are taken only from direct children of the root element, in document order.
-            var tiles = xml.Elements("tile");
+            // Tiles are taken only from direct children of the tileset element, in document order.
+            var tiles = tileset.Elements("tile");
             foreach (var tile in tiles)
             {
                 Tiles.Add(new Main.Tiled.Tile(tile));
