@@ -160,8 +160,8 @@ namespace Evlalin.Dialog
                 if (_curDialog == null)
                     _curDialog = _conversation.GetNextDialog();
 
-                // A null here means an option or NextDialogID pointed at no dialog. Running stops
-                // without StopConversation, so no result is broadcast.
+                // A null here means the conversation gave no dialog. Running stops without
+                // StopConversation, so no result is broadcast.
                 if (_curDialog == null)
                     IsDialogRunning = false;
                 else
@@ -223,9 +223,9 @@ namespace Evlalin.Dialog
                         case DialogState.WaitingForResponse:
                             if (_justChangedState)
                             {
-                                // Untimed dialogs skip the menu entirely, and _justChangedState
-                                // stays true for DelayAfter's entry step.
-                                if (_curDialog.OptionTimeLimit == 0)
+                                // Untimed dialogs without options skip the menu entirely, and
+                                // _justChangedState stays true for DelayAfter's entry step.
+                                if (_curDialog.OptionTimeLimit == 0 && _curDialog.GetDialogOptions().Length == 0)
                                 {
                                     _curState = DialogState.DelayAfter;
                                     _selectedNext = _curDialog.NextDialogID;
@@ -280,8 +280,9 @@ namespace Evlalin.Dialog
                                     _cmdWin.Destroy();
                                     _cmdWin = null;
                                 }
-                                //If none of the two resulted in movement, check if the time has changed
-                                else
+                                //If none of the two resulted in movement, check if the time has changed;
+                                //an untimed dialog has no time to report
+                                else if (_curDialog.OptionTimeLimit != 0)
                                 {
                                     // This is truncated to whole ms. For example, a limit of 5000
                                     // with 1234.7 ms elapsed gives 3765. A broadcast goes out only
@@ -322,8 +323,14 @@ namespace Evlalin.Dialog
                                     if (_selectedOption == null && _selectedNext == null)
                                         StopConversation(_curDialog.Result);
                                     else
+                                    {
                                         _curDialog = (_selectedOption != null) ? _conversation.GetNextDialog(_selectedOption) :
                                             _conversation.GetNextDialog(_selectedNext);
+                                        // An option or NextDialogID that points at no dialog stops
+                                        // the run here, before a null would refetch the entry.
+                                        if (_curDialog == null)
+                                            IsDialogRunning = false;
+                                    }
 
                                     _selectedOption = null;
                                     _selectedNext = null;
@@ -356,8 +363,12 @@ namespace Evlalin.Dialog
                                     if (_selectedOption == null && _selectedNext == null)
                                         StopConversation(_curDialog.Result);
                                     else
+                                    {
                                         _curDialog = (_selectedOption != null) ? _conversation.GetNextDialog(_selectedOption) :
                                             _conversation.GetNextDialog(_selectedNext);
+                                        if (_curDialog == null)
+                                            IsDialogRunning = false;
+                                    }
 
                                     _selectedOption = null;
                                     _selectedNext = null;
@@ -445,6 +456,11 @@ namespace Evlalin.Dialog
                 // 1) Start Conversation
                 if (msgArgs?.Title == MSG_TITLE_Start)
                 {
+                    // A running conversation is stopped before it is replaced, so its stop
+                    // broadcast names it.
+                    if (IsDialogRunning)
+                        StopConversation(null);
+
                     // ARG_Conversation takes precedence. A key that is present but of the wrong
                     // type keeps the previous _conversation.
                     if (msgArgs?.Args?.ContainsKey(ARG_Conversation) == true)

@@ -43,6 +43,7 @@ namespace Evlalin.Dialog
         {
             // OptionID holds the ID of the dialog this option leads to, which is what Conversation
             // matches against IDialog.ID.
+            Children = new List<IDataObject>();
             OptionID = Configurable.InitObject<string>(args, ARG_OptionID);
             Text = Configurable.InitObject<string>(args, ARG_Text);
 

@@ -21,7 +21,10 @@ namespace Evlalin.Tests
                                   { ""ObjectType"": ""Evlalin.Dialog.DialogOption"", ""Args"": { ""OptionID"": ""Card"", ""Text"": ""Card"" } } ] },
                 { ""ObjectType"": ""Evlalin.Dialog.Dialog"", ""Args"": { ""ID"": ""Again"", ""Read"": ""Well? Coin or card?"", ""OptionTimeLimit"": ""5000"", ""NextDialogID"": ""Again"" },
                   ""Children"": [ { ""ObjectType"": ""Evlalin.Dialog.DialogOption"", ""Args"": { ""OptionID"": ""Coin"", ""Text"": ""Coin"" } } ] },
-                { ""ObjectType"": ""Evlalin.Dialog.Dialog"", ""Args"": { ""ID"": ""Coin"", ""Read"": ""Here is your gold."", ""DisplayTime"": ""100"", ""Result"": ""Gold;5;Happy"" } } ] } }";
+                { ""ObjectType"": ""Evlalin.Dialog.Dialog"", ""Args"": { ""ID"": ""Coin"", ""Read"": ""Here is your gold."", ""DisplayTime"": ""100"", ""Result"": ""Gold;5;Happy"" } } ] },
+            ""Quiz"": { ""ObjectType"": ""Evlalin.Dialog.Conversation"", ""Args"": { ""Name"": ""Quiz"" }, ""Children"": [
+                { ""ObjectType"": ""Evlalin.Dialog.Dialog"", ""Args"": { ""ID"": ""Q"", ""IsEntryPoint"": ""true"", ""Read"": ""Take your time."" },
+                  ""Children"": [ { ""ObjectType"": ""Evlalin.Dialog.DialogOption"", ""Args"": { ""OptionID"": ""Nowhere"", ""Text"": ""Leave"" } } ] } ] } }";
 
         [Fact]
         public void AConversationRunsItsDialogsThroughTheirTimingsFollowsTimeoutsAndChoicesAndEndsWithItsResult()
@@ -69,6 +72,22 @@ namespace Evlalin.Tests
         }
 
         [Fact]
+        public void AnUntimedDialogWaitsForItsChoiceAndAChoiceLeadingNowhereEndsTheRun()
+        {
+            var layer = new TestLayer();
+            layer.LoadGameObjectConfigs(Data);
+            var manager = (DialogManager)layer.GetObjectByConfigName("Manager");
+            layer.Disbatch("Test", "DialogManager", "StartConversation", new Dictionary<string, object>() { { "ConversationConfig", "Quiz" } });
+            layer.Frames(20, 20);
+            var menu = layer.Factory.FindGameObjectsByType<VerticalCommandMenu>().Single(m => m.Running);
+            var leave = menu.GetChildren().OfType<SelectableTextMenuItem>().Single();
+            layer.Click(leave.X + 3, leave.Y + 3);
+            layer.Frames(10, 20);
+            Assert.False(manager.IsDialogRunning);
+            Assert.Single(layer.Messages, m => m.Title == "StartingDialog");
+        }
+
+        [Fact]
         public void AConversationNeedsAnEntryPointAndAnOptionItsTextAndTarget()
         {
             var layer = new TestLayer();
@@ -76,6 +95,7 @@ namespace Evlalin.Tests
             Assert.Throws<System.Exception>(() => conversation.GetNextDialog());
             Assert.Throws<System.ArgumentNullException>(() => new DialogOption(new Dictionary<string, object>() { { "Text", "Hi" } }, layer));
             Assert.Throws<System.ArgumentNullException>(() => new DialogOption(new Dictionary<string, object>() { { "OptionID", "Hi" } }, layer));
+            Assert.Empty(new DialogOption(new Dictionary<string, object>() { { "OptionID", "Hi" }, { "Text", "Hi" } }, layer).Children);
             layer.LoadGameObjectConfigs(Data);
             layer.GetObjectByConfigName("Manager");
             Assert.Throws<System.Exception>(() => layer.Disbatch("Test", "DialogManager", "StartConversation", new Dictionary<string, object>() { { "ConversationConfig", "Nobody" } }));
