@@ -59,6 +59,7 @@ namespace Evlalin.Main.Audio
             if (_bgMusic != null)
             {
                 _bgMusic.Stop();
+                _bgMusic.Dispose();
                 _bgMusic = null;
             }
             // Matches on SoundEffect.Name, and the first match wins when names repeat.
@@ -88,6 +89,7 @@ namespace Evlalin.Main.Audio
             if (_bgMusic != null)
             {
                 _bgMusic.Stop();
+                _bgMusic.Dispose();
                 _bgMusic = null;
                 _bgMusicName = null;
             }
