@@ -196,13 +196,13 @@ namespace TheSale.Manager
                 if(Regex.IsMatch(msgArgs.From, @"house[0-9]*TriggerArea"))
                 {
                     // The _inArea guards keep the first area entered until it is exited; entering
-                    // an overlapping area is ignored.
+                    // or leaving an overlapping area is ignored.
                     if (msgArgs.Title == "Entered Trigger Area" && !_inArea)
                     {
                         _curArea = msgArgs.From;
                         _inArea = true;
                     }
-                    else if (msgArgs.Title == "Exit Trigger Area" && _inArea)
+                    else if (msgArgs.Title == "Exit Trigger Area" && _inArea && msgArgs.From == _curArea)
                     {
                         _curArea = "";
                         _inArea = false;
