@@ -48,9 +48,8 @@ namespace Evlalin.Menus
         public override void AddChild(IGameObject child)
         {
             base.AddChild(child);
-            // Here the click rectangle is left in native units. Initialize and SetPosition convert
-            // it to screen space.
-            _clickRec = new Rectangle(X, Y, GetWidth(), GetHeight());
+            // The click rectangle is kept in screen space, as Initialize and SetPosition keep it.
+            _clickRec = _engine.ConvertNativeToScreen(new Rectangle(X, Y, GetWidth(), GetHeight()));
         }
 
         public override void Initialize(Dictionary<string, object> args)

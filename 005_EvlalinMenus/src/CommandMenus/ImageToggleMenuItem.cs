@@ -61,6 +61,9 @@ namespace Evlalin.Menus.CommandMenus
         //This prevents intermixing with other states
         private const int minMsBtwnStateChange = 250;
 
+        //Whether the last checked update read a press, so a press is known to begin inside
+        private bool _wasClicked = false;
+
         public ImageToggleMenuItem(IEvlalinLayer layer)
             : base(layer)
         {
@@ -131,7 +134,7 @@ namespace Evlalin.Menus.CommandMenus
                 // outside the image cancels it. Disabled state ignores input.
                 if (CurState == ToggleMenuItemState.Normal)
                 {
-                    if (clicked && !_pressedDown && _drawRec.Contains(position))
+                    if (clicked && !_wasClicked && !_pressedDown && _drawRec.Contains(position))
                     { //waiting for click to release while in _pressedDown mode
                         _pressedDown = true;
                     }
@@ -153,7 +156,7 @@ namespace Evlalin.Menus.CommandMenus
                 }
                 else if (CurState == ToggleMenuItemState.Selected)
                 {
-                    if (clicked && !_pressedDown && _drawRec.Contains(position))
+                    if (clicked && !_wasClicked && !_pressedDown && _drawRec.Contains(position))
                     { //waiting for click to release while in _pressedDown mode
                         _pressedDown = true;
                     }
@@ -171,6 +174,7 @@ namespace Evlalin.Menus.CommandMenus
                         _pressedDown = false;
                     }
                 }
+                _wasClicked = clicked;
             }
         }
 
