@@ -156,12 +156,8 @@ namespace Evlalin.Dialog
             // time also stop dialog timers.
             if (IsDialogRunning)
             {
-                //Initialize current dialog if new conversation
-                if (_curDialog == null)
-                    _curDialog = _conversation.GetNextDialog();
-
-                // A null here means the conversation gave no dialog. Running stops without
-                // StopConversation, so no result is broadcast.
+                // A null here means an option or NextDialogID pointed at no dialog. Running stops
+                // without StopConversation, so no result is broadcast.
                 if (_curDialog == null)
                     IsDialogRunning = false;
                 else
@@ -323,14 +319,8 @@ namespace Evlalin.Dialog
                                     if (_selectedOption == null && _selectedNext == null)
                                         StopConversation(_curDialog.Result);
                                     else
-                                    {
                                         _curDialog = (_selectedOption != null) ? _conversation.GetNextDialog(_selectedOption) :
                                             _conversation.GetNextDialog(_selectedNext);
-                                        // An option or NextDialogID that points at no dialog stops
-                                        // the run here, before a null would refetch the entry.
-                                        if (_curDialog == null)
-                                            IsDialogRunning = false;
-                                    }
 
                                     _selectedOption = null;
                                     _selectedNext = null;
@@ -363,12 +353,8 @@ namespace Evlalin.Dialog
                                     if (_selectedOption == null && _selectedNext == null)
                                         StopConversation(_curDialog.Result);
                                     else
-                                    {
                                         _curDialog = (_selectedOption != null) ? _conversation.GetNextDialog(_selectedOption) :
                                             _conversation.GetNextDialog(_selectedNext);
-                                        if (_curDialog == null)
-                                            IsDialogRunning = false;
-                                    }
 
                                     _selectedOption = null;
                                     _selectedNext = null;
@@ -508,8 +494,9 @@ namespace Evlalin.Dialog
                 _msgWin = _engine.Factory.CreateObject<MessageDisplayBox>(_readMsgBoxArgs) as IMessageDisplayBox;
 
             _msgWin.ClearMessages();
-            // Clearing _curDialog makes the next Update fetch the entry point.
-            _curDialog = null;
+            // The entry point is fetched here, so a null _curDialog in Update only ever means a
+            // lookup that found no dialog.
+            _curDialog = _conversation.GetNextDialog();
 
             _msgWin.Enabled = true;
 
