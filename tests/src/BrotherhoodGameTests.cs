@@ -47,7 +47,7 @@ namespace Evlalin.Tests
         [Fact]
         public void StartPlaysTheOpeningSlidesInOrderWithTheOpeningSound()
         {
-            using (var run = new GameRun("002_BrotherhoodOfThePolishedStone", () => new Game1()))
+            using (var run = new GameRun("BrotherhoodOfThePolishedStone", () => new Game1()))
             {
                 var slides = PlayOpening(run);
                 Assert.Equal(new[] { "Textures\\Slide01", "Textures\\Opening\\01", "Textures\\Opening\\02", "Textures\\Opening\\03",
@@ -59,7 +59,7 @@ namespace Evlalin.Tests
         [Fact]
         public void AfterTheSlidesTheMurmurPlaysAndTheConversationAsksToJoinOrLeave()
         {
-            using (var run = new GameRun("002_BrotherhoodOfThePolishedStone", () => new Game1()))
+            using (var run = new GameRun("BrotherhoodOfThePolishedStone", () => new Game1()))
             {
                 PlayOpening(run);
                 run.Frames(1);
@@ -77,14 +77,14 @@ namespace Evlalin.Tests
         [Fact]
         public void JoiningShowsTheJoinPictureWithApplauseAndLeavingTheLeavePicture()
         {
-            using (var run = new GameRun("002_BrotherhoodOfThePolishedStone", () => new Game1()))
+            using (var run = new GameRun("BrotherhoodOfThePolishedStone", () => new Game1()))
             {
                 PlayOpening(run);
                 Choose(run, "Join");
                 Assert.Equal("Textures\\Opening\\join", Background(run));
                 Assert.Contains("SFX\\138113__snakebarney__small-crowd-applause-2", run.Sounds.Played);
             }
-            using (var run = new GameRun("002_BrotherhoodOfThePolishedStone", () => new Game1()))
+            using (var run = new GameRun("BrotherhoodOfThePolishedStone", () => new Game1()))
             {
                 PlayOpening(run);
                 Choose(run, "Leave");
