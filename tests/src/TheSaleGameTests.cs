@@ -21,7 +21,7 @@ namespace Evlalin.Tests
         [Fact]
         public void GameStartsAndRunsFrames()
         {
-            var game = GameRunner.Start("010_TheSaleWindows", () => new Game1());
+            var game = GameRunner.Start("TheSale.Windows", () => new Game1());
             GameRunner.Frames(game, 10);
             game.Exit();
         }
@@ -39,7 +39,7 @@ namespace Evlalin.Tests
 
         private static GameRun Play(params (string, string)[] dataChanges)
         {
-            var run = new GameRun("010_TheSaleWindows", () => new Game1(), dataChanges);
+            var run = new GameRun("TheSale.Windows", () => new Game1(), dataChanges);
             run.RunUntil("PlaylistFinished");
             run.Frames(2);
             return run;
@@ -70,7 +70,7 @@ namespace Evlalin.Tests
         [Fact]
         public void StartPlaysTheOpeningSlidesThenTheFirstDay()
         {
-            using (var run = new GameRun("010_TheSaleWindows", () => new Game1()))
+            using (var run = new GameRun("TheSale.Windows", () => new Game1()))
             {
                 run.Frames(1);
                 var start = run.Messages.First(m => m.Title == "PlaybackStart");
