@@ -11,7 +11,7 @@ namespace Evlalin.Tests
     {
         private static GameRun Start()
         {
-            var run = new GameRun("011_GoodMorningHowDoYouFeelWindows", () => new Game1());
+            var run = new GameRun("GoodMorningHowDoYouFeel.Windows", () => new Game1());
             run.Frames(1);
             return run;
         }
