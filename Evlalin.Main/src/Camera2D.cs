@@ -86,11 +86,9 @@ namespace Evlalin.Main
             // The order is translate, then rotate, then scale. The view offset is removed first,
             // so rotation and zoom pivot around the camera position. With Position (100, 0) and
             // Zoom 2, world point (150, 0) maps to (100, 0).
-            Matrix _transform =
-                Matrix.CreateTranslation(new Vector3(Position * -1f, 0)) *
+            return Matrix.CreateTranslation(new Vector3(Position * -1f, 0)) *
                 Matrix.CreateRotationZ(Rotation) *
                 Matrix.CreateScale(new Vector3(Zoom, Zoom, 1));
-            return _transform;
         }
     }
 }

@@ -31,8 +31,7 @@ namespace Evlalin.Main
         /// </summary>
         public static ClickArgs Parse(TouchLocation touch, IEvlalinLayer engine)
         {
-            ClickArgs rtn;
-            rtn = new ClickArgs()
+            return new ClickArgs()
             {
                 Location = touch.Position,
                 NativeLocation = new Vector2((touch.Position.X - engine.HorizontalOffset) / engine.Scale, (touch.Position.Y - engine.VerticalOffset) / engine.Scale),
@@ -40,7 +39,6 @@ namespace Evlalin.Main
                 Presure = touch.Pressure,
                 Previous = null
             };
-            return rtn;
         }
 
         /// <summary>
@@ -49,8 +47,7 @@ namespace Evlalin.Main
         /// </summary>
         public static ClickArgs Parse(MouseState state, IEvlalinLayer engine)
         {
-            ClickArgs rtn;
-            rtn = new ClickArgs()
+            return new ClickArgs()
             {
                 Location = state.Position.ToVector2(),
                 NativeLocation = new Vector2((state.Position.X - engine.HorizontalOffset) / engine.Scale, (state.Position.Y - engine.VerticalOffset) / engine.Scale),
@@ -58,7 +55,6 @@ namespace Evlalin.Main
                 Presure = state.LeftButton == ButtonState.Pressed ? 1 : 0,
                 Previous = null
             };
-            return rtn;
         }
     }
 }

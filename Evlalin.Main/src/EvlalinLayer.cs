@@ -87,8 +87,7 @@ namespace Evlalin.Main
             if (!_configList.ContainsKey(name))
                 return null;
 
-            var rtn = _configList[name].CreateObject(Factory, null);
-            return rtn;
+            return _configList[name].CreateObject(Factory, null);
         }
 
         /// <summary>
@@ -246,8 +245,8 @@ namespace Evlalin.Main
         /// </summary>
         protected virtual void CalculateViewPort(int actualWidth, int actualHeight)
         {
-            float width_ratio = (float)actualWidth / (float)NativeWidth;
-            float height_ratio = (float)actualHeight / (float)NativeHeight;
+            float width_ratio = (float)actualWidth / NativeWidth;
+            float height_ratio = (float)actualHeight / NativeHeight;
 
 
             ActualWidth = actualWidth;
@@ -273,7 +272,7 @@ namespace Evlalin.Main
                 Scale = height_ratio;
                 var nativeWidth = NativeWidth * height_ratio;
                 var emptyWidth = (int)(actualWidth - nativeWidth);
-                var horizontalOffset = (int)((double)emptyWidth / 2.0);
+                var horizontalOffset = (int)(emptyWidth / 2.0);
                 HorizontalOffset = horizontalOffset;
                 VerticalOffset = 0;
             }
@@ -284,7 +283,7 @@ namespace Evlalin.Main
                 Scale = width_ratio;
                 var nativeHeight = NativeHeight * width_ratio;
                 var emptyHeight = (int)(actualHeight - nativeHeight);
-                var verticalOffset = (int)((double)emptyHeight / 2.0);
+                var verticalOffset = (int)(emptyHeight / 2.0);
                 VerticalOffset = verticalOffset;
                 HorizontalOffset = 0;
             }

@@ -37,8 +37,7 @@ namespace Evlalin.Main
         /// </summary>
         public void RegisterTypes<T>()
         {
-            Type type1 = typeof(T);
-            IEnumerable<Type> types = type1.GetTypeInfo().Assembly.DefinedTypes.Select(x => x.AsType());
+            IEnumerable<Type> types = typeof(T).GetTypeInfo().Assembly.DefinedTypes.Select(x => x.AsType());
 
             _discoveredTypes.AddRange(types);
         }
@@ -51,10 +50,7 @@ namespace Evlalin.Main
         }
         public bool IsRegisteredType(string typeName)
         {
-            Type t = _discoveredTypes.FirstOrDefault(x => x.FullName == typeName);
-            if (t == null)
-                return false;
-            return true;
+            return _discoveredTypes.Any(x => x.FullName == typeName);
         }
         #region Creation
         /// <summary>
@@ -150,18 +146,11 @@ namespace Evlalin.Main
         #region Search
         public IGameObject FindGameObjectByName(string name)
         {
-            IGameObject obj = _objectList.FirstOrDefault(x => x.Name == name);
-
-            if (obj != null)
-                return obj;
-
-            return null;
+            return _objectList.FirstOrDefault(x => x.Name == name);
         }
         public IGameObject[] FindGameObjectsByType<T>()
         {
-            List<IGameObject> objs = _objectList.Where(x => typeof(T) == x.GetType()).ToList();
-
-            return objs.ToArray();
+            return _objectList.Where(x => typeof(T) == x.GetType()).ToArray();
         }
         public IComponent[] FindComponentsOfType<T>()
         {
@@ -197,14 +186,7 @@ namespace Evlalin.Main
         }
         private bool IsRecycable(IGameObject obj)
         {
-            Type recycleable = typeof(RecyclableAttribute);
-            var type = obj.GetType();
-            var ti = type.GetTypeInfo();
-            var attrs = ti.CustomAttributes;
-            var rattr = attrs.Where(a => a.AttributeType == recycleable).FirstOrDefault();
-            if (rattr != null)
-                return true;
-            return false;
+            return obj.GetType().GetTypeInfo().CustomAttributes.Any(a => a.AttributeType == typeof(RecyclableAttribute));
         }
         #endregion
     }

@@ -186,7 +186,6 @@ namespace Evlalin.Main.Menus
 
             MouseState ms = Mouse.GetState();
             TouchCollection touches = TouchPanel.GetState();
-            TouchLocation fistLocation = touches.FirstOrDefault();
             switch (_curState)
             {
                 case BtnStates.Disabled:

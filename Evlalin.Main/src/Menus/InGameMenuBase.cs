@@ -207,8 +207,7 @@ namespace Evlalin.Main.Menus
             {
                 // A fixed row count overrides the children. With MenuRowHeight 25 and 10 rows the
                 // result is 250, whatever the items need.
-                var h = _engine.MenuRowHeight * (int)_rowHeightCount;
-                return (int)h;
+                return _engine.MenuRowHeight * (int)_rowHeightCount;
             }
 
             //calculate the min necessary height; the paddings are added by the callers
@@ -231,14 +230,13 @@ namespace Evlalin.Main.Menus
         {
             // Adds both margins, both borders and both paddings to the content height. Content 65,
             // margin 0, border 2 and padding 5 give 65+0+0+2+2+5+5 = 79.
-            var h = GetContentHeight() +
+            return GetContentHeight() +
                 (_pixelMarginTop != null ? (int)_pixelMarginTop : _pixelMargin) +
                 (_pixelMarginBottom != null ? (int)_pixelMarginBottom : _pixelMargin) +
                 (_boarderWidthTop != null ? (int)_boarderWidthTop : _boarderWidth) +
                 (_boarderWidthBottom != null ? (int)_boarderWidthBottom : _boarderWidth) +
                 (_pixelPaddingTop != null ? (int)_pixelPaddingTop : _pixelPadding) +
                 (_pixelPaddingBottom != null ? (int)_pixelPaddingBottom : _pixelPadding);
-            return h;
         }
 
         /// <summary>
@@ -344,7 +342,7 @@ namespace Evlalin.Main.Menus
                     // columns and a 4-column menu, 800 pixels are free and the menu starts at 400,
                     // before margin and border are added.
                     var drawSpace = _engine.MenuColWidth * (_screenCols - _colWidthCount);
-                    var startPoint = (int)(drawSpace / 2);
+                    var startPoint = drawSpace / 2;
                     _x = startPoint +
                         (_pixelMarginLeft != null ? (int)_pixelMarginLeft : _pixelMargin) +
                         (_boarderWidthLeft != null ? (int)_boarderWidthLeft : _boarderWidth)
@@ -400,7 +398,7 @@ namespace Evlalin.Main.Menus
                     // with content 65 gives 535 / 2 = 267, and the top margin and border are added
                     // after that.
                     var drawSpace = (_engine.NativeHeight - GetContentHeight());
-                    var startPoint = (int)(drawSpace / 2);
+                    var startPoint = drawSpace / 2;
                     _y = startPoint +
                         (_pixelMarginTop != null ? (int)_pixelMarginTop : _pixelMargin)+
                         (_boarderWidthTop != null ? (int)_boarderWidthTop : _boarderWidth)

@@ -71,7 +71,7 @@ namespace Evlalin.Main.Menus
 
             // The scale is captured once here. A later engine scale change does not reach this
             // item until it is initialized again.
-            _fontScale = (float)_engine.Scale;
+            _fontScale = _engine.Scale;
 
             X = 0;
             Y = 0;

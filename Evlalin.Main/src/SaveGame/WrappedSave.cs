@@ -21,8 +21,7 @@ namespace Evlalin.Main.SaveGame
 
 		public string Save()
 		{
-			var str = JsonConvert.SerializeObject(Value);
-			return str;
+			return JsonConvert.SerializeObject(Value);
 		}
 
 		public void Load(string saveData)

@@ -20,7 +20,6 @@ namespace Evlalin.Main.Menus.MenuScreens
         public override void Update(UpdateArgs updateArgs)
         {
             base.Update(updateArgs);
-            var items = FindChildrenByType<ISelectableMenuItem>().Select(x => x as ISelectableMenuItem);
         }
 
         public override void Message(MessageArgs msgArgs)
