@@ -18,7 +18,7 @@ namespace Evlalin.Main
         /// <summary>
         /// For the mouse this is 1 while the left button is down and 0 otherwise.
         /// </summary>
-        public float Presure { get; set; }
+        public float Pressure { get; set; }
 
         /// <summary>
         /// Set by the caller after parsing. Both Parse methods leave it null.
@@ -36,7 +36,7 @@ namespace Evlalin.Main
                 Location = touch.Position,
                 NativeLocation = new Vector2((touch.Position.X - engine.HorizontalOffset) / engine.Scale, (touch.Position.Y - engine.VerticalOffset) / engine.Scale),
                 TouchState = touch.State,
-                Presure = touch.Pressure,
+                Pressure = touch.Pressure,
                 Previous = null
             };
         }
@@ -52,7 +52,7 @@ namespace Evlalin.Main
                 Location = state.Position.ToVector2(),
                 NativeLocation = new Vector2((state.Position.X - engine.HorizontalOffset) / engine.Scale, (state.Position.Y - engine.VerticalOffset) / engine.Scale),
                 TouchState = state.LeftButton == ButtonState.Pressed ? TouchLocationState.Pressed : TouchLocationState.Released,
-                Presure = state.LeftButton == ButtonState.Pressed ? 1 : 0,
+                Pressure = state.LeftButton == ButtonState.Pressed ? 1 : 0,
                 Previous = null
             };
         }

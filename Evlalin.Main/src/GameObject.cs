@@ -342,18 +342,18 @@ namespace Evlalin.Main
             Configurable.InitInt(args, ARG_Height, ref _Height);
             Configurable.InitInt(args, ARG_Width, ref _Width);
 
-            int tx = 0;
+            int coordinate = 0;
             // A temporary is used because a property cannot be passed by ref; X falls back to 0
             // when the key is absent.
-            Configurable.InitInt(args, ARG_X, ref tx);
-            X = tx;
-            tx = 0;
-            Configurable.InitInt(args, ARG_Y, ref tx);
-            Y = tx;
+            Configurable.InitInt(args, ARG_X, ref coordinate);
+            X = coordinate;
+            coordinate = 0;
+            Configurable.InitInt(args, ARG_Y, ref coordinate);
+            Y = coordinate;
 
-            float fx = 0;
-            Configurable.InitFloat(args, ARG_Rotation, ref fx);
-            Rotation = fx;
+            float rotation = 0;
+            Configurable.InitFloat(args, ARG_Rotation, ref rotation);
+            Rotation = rotation;
 
             if (args.ContainsKey(ARG_Name) && args[ARG_Name] is string)
                 Name = args[ARG_Name] as string;

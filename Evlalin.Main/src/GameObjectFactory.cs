@@ -178,13 +178,13 @@ namespace Evlalin.Main
         /// </summary>
         public void Update(UpdateArgs updateArgs)
         {
-            var objs = _objectList.Where(x => !x.Running && !IsRecycable(x)).ToArray();
+            var objs = _objectList.Where(x => !x.Running && !IsRecyclable(x)).ToArray();
             for (int i= objs.Length -1; i >= 0; i--)
             {
                 _objectList.Remove(objs[i]);
             }
         }
-        private bool IsRecycable(IGameObject obj)
+        private bool IsRecyclable(IGameObject obj)
         {
             return obj.GetType().GetTypeInfo().CustomAttributes.Any(a => a.AttributeType == typeof(RecyclableAttribute));
         }

@@ -198,8 +198,8 @@ namespace Evlalin.Tests
             Assert.False(lasting.IsLooped);
             lasting.Volume = 0.8f;
             Assert.Equal(0.4f, instance.Volume, 3);
-            lasting.Ptich = 2;
-            Assert.Equal(1f, lasting.Ptich);
+            lasting.Pitch = 2;
+            Assert.Equal(1f, lasting.Pitch);
             lasting.Play();
             Assert.True(lasting.IsPlaying);
             lasting.Pause();

@@ -14,7 +14,7 @@ namespace Evlalin.Main.Audio
         /// <summary>
         /// Pitch and Pan are clamped to -1..1 before reaching the instance.
         /// </summary>
-        public float Ptich { get { return _instance.Pitch; } 
+        public float Pitch { get { return _instance.Pitch; } 
                              set
                              {
                                  if(value > 1)

@@ -10,7 +10,7 @@ namespace Evlalin.Main.GraphicsObjects
     /// </summary>
     public class ScaledBackgroundImage : GameObject
     {
-        public const string ARG_Textrue = "Texture";
+        public const string ARG_Texture = "Texture";
 
         //Used to Stretch
         protected Texture2D _imageBkg = null;
@@ -26,7 +26,7 @@ namespace Evlalin.Main.GraphicsObjects
         public override void Initialize(Dictionary<string, object> args)
         {
             base.Initialize(args);
-            _imageBkg = Configurable.InitTexture(args, ARG_Textrue, _engine);
+            _imageBkg = Configurable.InitTexture(args, ARG_Texture, _engine);
             if (_imageBkg == null)
                 throw new ArgumentException("Did not receive or could not find the texture.");
             Size();

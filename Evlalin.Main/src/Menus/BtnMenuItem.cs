@@ -54,7 +54,7 @@ namespace Evlalin.Main.Menus
         private Rectangle _drawRec, _clickRec;
 
         private Texture2D _btnNormal = null;
-        private Texture2D _btnSelectd = null;
+        private Texture2D _btnSelected = null;
         private Texture2D _btnDisabled = null;
         private Texture2D _btnPushed = null;
 
@@ -112,7 +112,7 @@ namespace Evlalin.Main.Menus
             _btnNormal = Configurable.InitTexture(args, ARG_BtnNormalText, _engine);
             _btnPushed = Configurable.InitTexture(args, ARG_BtnPushedText, _engine);
             _btnDisabled = Configurable.InitTexture(args, ARG_BtnDisabledText, _engine);
-            _btnSelectd = Configurable.InitTexture(args, ARG_BtnSelectedText, _engine);
+            _btnSelected = Configurable.InitTexture(args, ARG_BtnSelectedText, _engine);
 
             Configurable.InitBool(args, ARG_BroadcastMsg, ref _broadcastMsg);
 
@@ -199,9 +199,9 @@ namespace Evlalin.Main.Menus
 
                     if (_curState == BtnStates.Normal)
                     {
-                        foreach (var l in touches)
+                        foreach (var touch in touches)
                         {
-                            if (l.State == TouchLocationState.Pressed && _clickRec.Contains(l.Position))
+                            if (touch.State == TouchLocationState.Pressed && _clickRec.Contains(touch.Position))
                                 _curState = BtnStates.Pushed;
                         }
                     }
@@ -226,11 +226,11 @@ namespace Evlalin.Main.Menus
                     {
                         bool foundInBtn = false;
                         bool foundNotInBtn = false;
-                        foreach (var l in touches)
+                        foreach (var touch in touches)
                         {
-                            if (l.State == TouchLocationState.Released)
+                            if (touch.State == TouchLocationState.Released)
                                 continue;
-                            if (_clickRec.Contains(l.Position))
+                            if (_clickRec.Contains(touch.Position))
                             {
                                 foundInBtn = true;
                             }
@@ -264,9 +264,9 @@ namespace Evlalin.Main.Menus
 
                     if (_curState == BtnStates.Selected)
                     {
-                        foreach (var l in touches)
+                        foreach (var touch in touches)
                         {
-                            if (l.State == TouchLocationState.Pressed && _clickRec.Contains(l.Position))
+                            if (touch.State == TouchLocationState.Pressed && _clickRec.Contains(touch.Position))
                                 _curState = BtnStates.Pushed;
                         }
                     }
@@ -295,7 +295,7 @@ namespace Evlalin.Main.Menus
                     break;
                 case BtnStates.Selected:
                     c = _colorSelected ?? _color;
-                    t = _btnSelectd ?? _btnNormal;
+                    t = _btnSelected ?? _btnNormal;
                     break;
                 default:
                     c = _color;

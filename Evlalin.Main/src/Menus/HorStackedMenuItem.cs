@@ -37,7 +37,7 @@ namespace Evlalin.Main.Menus
         /// or something else activity within its parent context) before
         /// it disbatches its message.
         /// </summary>
-        public const bool DEAFULT_BroadcastMsg = false;
+        public const bool DEFAULT_BroadcastMsg = false;
 
         public const string ARG_Spacing = "Spacing";
         public const string ARG_CommandName = "CommandName";
@@ -68,7 +68,7 @@ namespace Evlalin.Main.Menus
         /// bubbled up to the 'Game Layer' so the layer can update 
         /// itself to a new layer and load a new Menu.
         /// </summary>
-        private bool _broadcastMsg = DEAFULT_BroadcastMsg;
+        private bool _broadcastMsg = DEFAULT_BroadcastMsg;
 
         private Texture2D _selectedTexture = null;
 

@@ -89,7 +89,7 @@ namespace Evlalin.Main.Menus
 
         public void SendMessage(string msg)
         {
-            var lines = WorpWrap(msg, _availableWidth);
+            var lines = WordWrap(msg, _availableWidth);
 
             // Wrapped lines are added last-first so that the first line ends up at index 0. For
             // ["a","b"], the order is AddLine("b") and then AddLine("a"), giving [a,b,...].
@@ -103,7 +103,7 @@ namespace Evlalin.Main.Menus
         /// Breaks text on single spaces. A "&lt;br&gt;" word forces a break, and a word wider than
         /// the width still gets a line of its own.
         /// </summary>
-        protected List<string> WorpWrap(string input, int width)
+        protected List<string> WordWrap(string input, int width)
         {
             var isize = _font.MeasureString(input);
 

@@ -138,19 +138,19 @@ namespace Evlalin.Main.Menus.CommandMenus
 
             if ((DateTime.Now - _lastStateChange).TotalMilliseconds > minMsBtwnStateChange)
             {
-                var l = false;
+                var pressed = false;
                 var loc = Vector2.Zero;
                 // The mouse takes precedence. Touch is checked only while the left button is up.
                 if (Mouse.GetState().LeftButton == ButtonState.Pressed)
                 {
-                    l = true;
+                    pressed = true;
                     loc = Mouse.GetState().Position.ToVector2();
                 }
 
-                if (!l)
+                if (!pressed)
                 {
-                    var touch = Microsoft.Xna.Framework.Input.Touch.TouchPanel.GetState();
-                    foreach (var t in touch)
+                    var touches = Microsoft.Xna.Framework.Input.Touch.TouchPanel.GetState();
+                    foreach (var t in touches)
                     {
                         // The first touch still down counts. MonoGame reports Pressed only in the
                         // frame a touch begins and Moved in later frames, so both mean held.
@@ -158,7 +158,7 @@ namespace Evlalin.Main.Menus.CommandMenus
                             t.State == Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Moved)
                         {
                             loc = t.Position;
-                            l = true;
+                            pressed = true;
                             break;
                         }
                     }
@@ -168,11 +168,11 @@ namespace Evlalin.Main.Menus.CommandMenus
                 {
                     // A press must start inside the rectangle. Moving outside while held cancels
                     // it, and a release after that toggles.
-                    if (l && !_wasDown && !_pressedDown && _drawRec.Contains(loc))
+                    if (pressed && !_wasDown && !_pressedDown && _drawRec.Contains(loc))
                     {
                         _pressedDown = true;
                     }
-                    else if (!l && _pressedDown)
+                    else if (!pressed && _pressedDown)
                     {
                         _pressedDown = false;
                         CurState = ToggleMenuItemState.Selected;
@@ -184,18 +184,18 @@ namespace Evlalin.Main.Menus.CommandMenus
                             { ARG_ToggleGroup, ToggleGroup }
                         });
                     }
-                    else if (l && !_drawRec.Contains(loc))
+                    else if (pressed && !_drawRec.Contains(loc))
                     {
                         _pressedDown = false;
                     }
                 }
                 else if (CurState == ToggleMenuItemState.Selected)
                 {
-                    if (l && !_wasDown && !_pressedDown && _drawRec.Contains(loc))
+                    if (pressed && !_wasDown && !_pressedDown && _drawRec.Contains(loc))
                     {
                         _pressedDown = true;
                     }
-                    else if (!l && _pressedDown)
+                    else if (!pressed && _pressedDown)
                     {
                         _pressedDown = false;
                         CurState = ToggleMenuItemState.Normal;
@@ -205,12 +205,12 @@ namespace Evlalin.Main.Menus.CommandMenus
                             { ARG_ToggleGroup, ToggleGroup }
                         });
                     }
-                    else if (l && !_drawRec.Contains(loc))
+                    else if (pressed && !_drawRec.Contains(loc))
                     {
                         _pressedDown = false;
                     }
                 }
-                _wasDown = l;
+                _wasDown = pressed;
             }
         }
 

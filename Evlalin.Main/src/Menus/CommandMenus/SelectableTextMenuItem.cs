@@ -18,7 +18,7 @@ namespace Evlalin.Main.Menus.CommandMenus
         public bool JustSelected { get; protected set; }
 
         int _selectedDurationMs = 250;
-        public const bool DEAFULT_BroadcastMsg = false;
+        public const bool DEFAULT_BroadcastMsg = false;
         bool _broadcastMsg = false;
 
         public const string ARG_CommandName = "CommandName";
