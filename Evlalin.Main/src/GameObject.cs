@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Evlalin.Main.RenderComponents;
 
 namespace Evlalin.Main
 {
@@ -422,9 +423,9 @@ namespace Evlalin.Main
         /// <param name="drawArgs"></param>
         public virtual void Draw(DrawArgs drawArgs)
         {
-            IEnumerable<IComponent> children = this.FindComponentByType<Evlalin.Main.RenderComponents.IRenderComponent>();
+            IEnumerable<IComponent> children = this.FindComponentByType<IRenderComponent>();
             foreach (var child in children)
-                    ((Evlalin.Main.RenderComponents.IRenderComponent)child).Draw(drawArgs);
+                    ((IRenderComponent)child).Draw(drawArgs);
         }
         /// <summary>
         /// Handles basic object updates.

@@ -5,6 +5,7 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Input.Touch;
 
 namespace Evlalin.Main.Menus.CommandMenus
 {
@@ -149,13 +150,13 @@ namespace Evlalin.Main.Menus.CommandMenus
 
                 if (!pressed)
                 {
-                    var touches = Microsoft.Xna.Framework.Input.Touch.TouchPanel.GetState();
+                    var touches = TouchPanel.GetState();
                     foreach (var t in touches)
                     {
                         // The first touch still down counts. MonoGame reports Pressed only in the
                         // frame a touch begins and Moved in later frames, so both mean held.
-                        if (t.State == Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Pressed ||
-                            t.State == Microsoft.Xna.Framework.Input.Touch.TouchLocationState.Moved)
+                        if (t.State == TouchLocationState.Pressed ||
+                            t.State == TouchLocationState.Moved)
                         {
                             loc = t.Position;
                             pressed = true;

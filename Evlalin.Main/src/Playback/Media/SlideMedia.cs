@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Evlalin.Main.Menus;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 
 namespace Evlalin.Main.Playback.Media
 {
@@ -34,7 +36,7 @@ namespace Evlalin.Main.Playback.Media
 
         public List<IDataObject> Children { get; protected set; }
 
-        private Microsoft.Xna.Framework.Graphics.Texture2D _slideTexture = null;
+        private Texture2D _slideTexture = null;
         private TimeSpan? _playStart = null;
         private Dictionary<KeyValuePair<string, double>, bool> _sfx;
         private Dictionary<KeyValuePair<MessageArgs, double>, bool> _msgs;
@@ -43,8 +45,8 @@ namespace Evlalin.Main.Playback.Media
         private double _Duration = DEFAULT_Duration;
         private int _Order = 0;
         private string _slideText = null;
-        private Microsoft.Xna.Framework.Graphics.SpriteFont _font = null;
-        private Microsoft.Xna.Framework.Color _fontColor = Microsoft.Xna.Framework.Color.White;
+        private SpriteFont _font = null;
+        private Color _fontColor = Color.White;
 
         public SlideMedia(Dictionary<string, object> args, IEvlalinLayer layer)
         {
@@ -149,17 +151,17 @@ namespace Evlalin.Main.Playback.Media
             // Drawn at the camera offset with a layer depth close to 1, behind the centred text
             // drawn at depth 1.
             drawArgs.SpriteBatch.Draw(_slideTexture,
-                new Microsoft.Xna.Framework.Rectangle(_evlalin.CameraXOffset, _evlalin.CameraYOffset, width, height), 
+                new Rectangle(_evlalin.CameraXOffset, _evlalin.CameraYOffset, width, height), 
                 null, 
-                Microsoft.Xna.Framework.Color.White, 0, 
-                Microsoft.Xna.Framework.Vector2.Zero, 
-                Microsoft.Xna.Framework.Graphics.SpriteEffects.None, .9999999f);
+                Color.White, 0, 
+                Vector2.Zero, 
+                SpriteEffects.None, .9999999f);
 
             if (!string.IsNullOrWhiteSpace(_slideText) && _font != null)
             {
 
-                Microsoft.Xna.Framework.Vector2 stringL = _font.MeasureString(_slideText);
-                Microsoft.Xna.Framework.Vector2 vec = new Microsoft.Xna.Framework.Vector2();
+                Vector2 stringL = _font.MeasureString(_slideText);
+                Vector2 vec = new Vector2();
 
                 // Text is centred in native units and then converted to screen space. For example,
                 // NativeWidth 800 and text 200 wide give X = 300 + CameraXOffset.
@@ -175,9 +177,9 @@ namespace Evlalin.Main.Playback.Media
                     _slideText, 
                     _evlalin.ConvertNativeToScreen(vec), 
                     _fontColor, 0,
-                    Microsoft.Xna.Framework.Vector2.Zero, 
+                    Vector2.Zero, 
                     _evlalin.Scale, 
-                    Microsoft.Xna.Framework.Graphics.SpriteEffects.None, 
+                    SpriteEffects.None, 
                     1f);
             }          
         }
