@@ -150,26 +150,26 @@ namespace Evlalin.Dialog
 
             // Each timing value is reset to 0 before it is read. A missing key therefore leaves 0,
             // which DialogManager treats as "skip this phase", not as an instant timeout.
-            double x = 0;
-            Configurable.InitDouble(args, ARG_DisplayTime, ref x);
-            DisplayTime = x;
+            double time = 0;
+            Configurable.InitDouble(args, ARG_DisplayTime, ref time);
+            DisplayTime = time;
             Read = Configurable.InitObject<string>(args, ARG_Read);
-            x = 0;
-            Configurable.InitDouble(args, ARG_DelayBefore, ref x);
-            DelayBefore = x;
-            x = 0;
-            Configurable.InitDouble(args, ARG_DelayAfter, ref x);
-            DelayAfter = x;
-            x = 0;
+            time = 0;
+            Configurable.InitDouble(args, ARG_DelayBefore, ref time);
+            DelayBefore = time;
+            time = 0;
+            Configurable.InitDouble(args, ARG_DelayAfter, ref time);
+            DelayAfter = time;
+            time = 0;
             // An OptionTimeLimit of 0 means the options menu is never shown, and the dialog goes
             // straight to NextDialogID.
-            Configurable.InitDouble(args, ARG_OptionTimeLimit, ref x);
-            OptionTimeLimit = x;
+            Configurable.InitDouble(args, ARG_OptionTimeLimit, ref time);
+            OptionTimeLimit = time;
             // Only dialogs with IsEntryPoint true can start a conversation. If none is set,
             // GetNextDialog() throws.
-            bool y = false;
-            Configurable.InitBool(args, ARG_IsEntryPoint, ref y);
-            IsEntryPoint = y;
+            bool isEntryPoint = false;
+            Configurable.InitBool(args, ARG_IsEntryPoint, ref isEntryPoint);
+            IsEntryPoint = isEntryPoint;
 
             // A null NextDialogID on an untimed dialog, with no option chosen, ends the
             // conversation and broadcasts Result.

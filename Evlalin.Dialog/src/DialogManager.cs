@@ -373,9 +373,9 @@ namespace Evlalin.Dialog
 
             Dictionary<string, object> args = new Dictionary<string, object>();
 
-            var linkedList = dialog.GetDialogOptions();
+            var dialogOptions = dialog.GetDialogOptions();
 
-            foreach (var dialogOption in linkedList)
+            foreach (var dialogOption in dialogOptions)
             {
                 // Options after the first one with empty Text are never shown, because the loop
                 // stops there.
@@ -392,7 +392,7 @@ namespace Evlalin.Dialog
                 args.Add("SpriteFontName", _cmdWinArgs["SpriteFontName"]);
                 args.Add("ZLayer", Z + 0.01f);
 
-                _cmdWin.AddChild(_engine.Factory.CreateObject<SelectableTextMenuItem>(args) as SelectableTextMenuItem);
+                _cmdWin.AddChild(_engine.Factory.CreateObject<SelectableTextMenuItem>(args));
             }
 
             args.Clear();
