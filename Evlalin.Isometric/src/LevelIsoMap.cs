@@ -28,17 +28,17 @@ namespace Evlalin.Isometric
 
             // One local is reused for all three values and reset to 0 each time, so a missing
             // argument leaves 0 rather than the previous value.
-            int tileSize = 0;
-            Configurable.InitInt(args, ARG_TileSize , ref tileSize);
-            TileSize = tileSize;
+            int value = 0;
+            Configurable.InitInt(args, ARG_TileSize , ref value);
+            TileSize = value;
 
-            tileSize = 0;
-            Configurable.InitInt(args, ARG_WorldXOffset, ref tileSize);
-            WorldOffsetX = tileSize;
+            value = 0;
+            Configurable.InitInt(args, ARG_WorldXOffset, ref value);
+            WorldOffsetX = value;
 
-            tileSize = 0;
-            Configurable.InitInt(args, ARG_WorldYOffset, ref tileSize);
-            WorldOffsetY = tileSize;
+            value = 0;
+            Configurable.InitInt(args, ARG_WorldYOffset, ref value);
+            WorldOffsetY = value;
 
             string mapAsset = Configurable.InitString(ARG_TiledMap, args);
             if (mapAsset != null)

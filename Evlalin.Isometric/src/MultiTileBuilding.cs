@@ -12,8 +12,8 @@ namespace Evlalin.Isometric
         public const string ARG_Tile = "Tile:";
 
         public const string ARG_TileSize = "TileSize";
-        public const int ARG_DEFAULT_TileSize = 32;
-        private int _tileSize = ARG_DEFAULT_TileSize;
+        public const int DEFAULT_TileSize = 32;
+        private int _tileSize = DEFAULT_TileSize;
 
         public MultiTileBuilding(IEvlalinLayer layer) : base(layer)
         {
@@ -35,7 +35,7 @@ namespace Evlalin.Isometric
                 string val = kvp.Value as string;
                 if (kvp.Key.StartsWith(ARG_Tile))
                 {
-                    string[] parts = (kvp.Key.Split(':'));
+                    string[] parts = kvp.Key.Split(':');
                     if (parts.Length >= 2)
                     {
                         string pos = parts[1];

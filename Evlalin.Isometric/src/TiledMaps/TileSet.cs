@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Linq;
+using Evlalin.Main.Tiled;
 
 namespace Evlalin.Isometric.TiledMaps
 {
@@ -25,12 +26,12 @@ namespace Evlalin.Isometric.TiledMaps
             TileWidth = int.Parse(tileset.Attribute("tilewidth")?.Value ?? "0");
             TileHeight = int.Parse(tileset.Attribute("tileheight")?.Value ?? "0");
             Columns = int.Parse(tileset.Attribute("columns")?.Value ?? "0");
-            Tiles = new List<Main.Tiled.Tile>();
+            Tiles = new List<Tile>();
             // Tiles are taken only from direct children of the tileset element, in document order.
             var tiles = tileset.Elements("tile");
             foreach (var tile in tiles)
             {
-                Tiles.Add(new Main.Tiled.Tile(tile));
+                Tiles.Add(new Tile(tile));
             }
         }
 
@@ -53,6 +54,6 @@ namespace Evlalin.Isometric.TiledMaps
         /// <summary>
         /// The images that make up this tileset
         /// </summary>
-        public List<Main.Tiled.Tile> Tiles { get; set; }
+        public List<Tile> Tiles { get; set; }
     }
 }
