@@ -82,7 +82,7 @@ namespace Evlalin.Menus
         Vector2 _position = Vector2.Zero;
         MenuHorAlignment _align = MenuHorAlignment.Center;
         Texture2D _btnNormal = null;
-        Texture2D _btnSelectd = null;
+        Texture2D _btnSelected = null;
         Texture2D _btnDisabled = null;
         Texture2D _btnPushed = null;
         BtnStates _curState = BtnStates.Normal;
@@ -114,7 +114,7 @@ namespace Evlalin.Menus
             _btnNormal = InitTexture(args, ARG_BtnNormalText, base._engine);
             _btnPushed = InitTexture(args, ARG_BtnPushedText, base._engine);
             _btnDisabled = InitTexture(args, ARG_BtnDisabledText, base._engine);
-            _btnSelectd = InitTexture(args, ARG_BtnSelectedText, base._engine);
+            _btnSelected = InitTexture(args, ARG_BtnSelectedText, base._engine);
             InitBool(args, ARG_BroadcastMsg, ref _broadcastMsg);
             this.CommandName = InitString(ARG_CommandName, args);
             InitBool(args, ARG_RequireRequiredFields, ref _requireRequiredFields);
@@ -176,7 +176,6 @@ namespace Evlalin.Menus
 
             MouseState ms = Mouse.GetState();
             TouchCollection tc = TouchPanel.GetState();
-            TouchLocation location = tc.FirstOrDefault();
 
             switch (_curState)
             {
@@ -299,7 +298,7 @@ namespace Evlalin.Menus
                     break;
                 case (BtnStates.Selected):
                     c = _colorSelected ?? _color;
-                    t = _btnSelectd ?? _btnNormal;
+                    t = _btnSelected ?? _btnNormal;
                     break;
                 default:
                     c = _color;

@@ -20,7 +20,7 @@ namespace Evlalin.Menus
         Rectangle _clickRec;
 
         public const int DEFAULT_Spacing = 5;
-        public const bool DEAFULT_BroadcastMsg = false;
+        public const bool DEFAULT_BroadcastMsg = false;
 
         public const string ARG_Spacing = "Spacing";
         public const string ARG_CommandName = "CommandName";

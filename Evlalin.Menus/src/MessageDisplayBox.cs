@@ -77,7 +77,7 @@ namespace Evlalin.Menus
 
         public void SendMessage(string msg)
         {
-            List<string> lines = WorpWrap(msg, _availableWidth);
+            List<string> lines = WordWrap(msg, _availableWidth);
 
             // Wrapped lines are pushed last-first, so the message's first line ends up at index 0,
             // reading top to bottom above older messages.
@@ -93,7 +93,7 @@ namespace Evlalin.Menus
         /// "&lt;br&gt;" token and is matched case-insensitively. A word wider than the width is
         /// placed on its own line without being split.
         /// </summary>
-        protected List<string> WorpWrap(string input, int width)
+        protected List<string> WordWrap(string input, int width)
         {
             float length = _font.MeasureString(input).X;
             // Quick path: text that fits and has no break token is returned as a single line.

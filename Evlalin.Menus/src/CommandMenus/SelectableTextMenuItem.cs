@@ -14,7 +14,7 @@ namespace Evlalin.Menus.CommandMenus
     /// </summary>
     public class SelectableTextMenuItem : TextMenuItem, ISelectableMenuItem
     {
-        public const bool DEAFULT_BroadcastMsg = false;
+        public const bool DEFAULT_BroadcastMsg = false;
         public string CommandName { get; protected set; }
         public MessageArgs CommandMsg { get; protected set; }
         public bool Selected { get; protected set; }
@@ -28,7 +28,7 @@ namespace Evlalin.Menus.CommandMenus
         private Rectangle _drawRec;
         private Rectangle _clickRec;
         private int _selectedDurationMs = 250;
-        private bool _broadcastMsg = DEAFULT_BroadcastMsg;
+        private bool _broadcastMsg = DEFAULT_BroadcastMsg;
 
         private Texture2D _selectedTexture = null;
         private GameTime _lastTime;

@@ -18,12 +18,11 @@ namespace Evlalin.Menus.MenuScreens
         }
 
         /// <summary>
-        /// Only calls the base update; the selectable children found here are not used further.
+        /// Only calls the base update.
         /// </summary>
         public override void Update(UpdateArgs updateArgs)
         {
             base.Update(updateArgs);
-            IEnumerable<ISelectableMenuItem> desired = this.FindChildrenByType<ISelectableMenuItem>().Select(x => x as ISelectableMenuItem);
         }
 
         public override void Message(MessageArgs msgArgs)
