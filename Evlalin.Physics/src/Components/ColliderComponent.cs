@@ -77,8 +77,8 @@ namespace Evlalin.Physics.Components
 			var height = _height ?? GameObject.Height;
 			
 			// Integer halving drops odd pixels first: a width of 33 gives a half-width of 16.
-			var simWidth = FarseerPhysics.ConvertUnits.ToSimUnits(width/2);
-			var simHeight =FarseerPhysics.ConvertUnits.ToSimUnits(height/2);
+			var simWidth = ConvertUnits.ToSimUnits(width/2);
+			var simHeight =ConvertUnits.ToSimUnits(height/2);
 
 			// The centre offset by the half-extents puts the rectangle's corner at the body
 			// origin, so the body position maps to the object's top-left point.
@@ -89,7 +89,7 @@ namespace Evlalin.Physics.Components
 			_shape = new PolygonShape(verts, _density);
 			// The offset shifts the body from the object's position; Update subtracts it again
 			// when copying back.
-			_body.SetTransform(FarseerPhysics.ConvertUnits.ToSimUnits(GameObject.X + _offsetX, GameObject.Y + _offsetY), GameObject.Rotation);
+			_body.SetTransform(ConvertUnits.ToSimUnits(GameObject.X + _offsetX, GameObject.Y + _offsetY), GameObject.Rotation);
 			_body.Friction = 0;
 
 			_fixture = _body.CreateFixture(_shape);
@@ -117,8 +117,8 @@ namespace Evlalin.Physics.Components
 		public override void Update(UpdateArgs updateArgs)
 		{
 			base.Update(updateArgs);
-			GameObject.X = (int)FarseerPhysics.ConvertUnits.ToDisplayUnits(_body.Position.X) - _offsetX;
-			GameObject.Y = (int)FarseerPhysics.ConvertUnits.ToDisplayUnits(_body.Position.Y) - _offsetY;
+			GameObject.X = (int)ConvertUnits.ToDisplayUnits(_body.Position.X) - _offsetX;
+			GameObject.Y = (int)ConvertUnits.ToDisplayUnits(_body.Position.Y) - _offsetY;
 			GameObject.Rotation = _body.Rotation;
 		}
 		/// <summary>
@@ -148,12 +148,12 @@ namespace Evlalin.Physics.Components
 		/// </summary>
 		public void SetPosition(Vector2 newPos)
 		{
-			_body.Position = FarseerPhysics.ConvertUnits.ToSimUnits(newPos);
+			_body.Position = ConvertUnits.ToSimUnits(newPos);
 		}
 
 		public void SetPosition(float x, float y) 
 		{
-			_body.Position = new Vector2(FarseerPhysics.ConvertUnits.ToSimUnits(x), FarseerPhysics.ConvertUnits.ToSimUnits(y));
+			_body.Position = new Vector2(ConvertUnits.ToSimUnits(x), ConvertUnits.ToSimUnits(y));
 		}
 
 		public void AddForce(Vector2 force)
@@ -161,9 +161,9 @@ namespace Evlalin.Physics.Components
 			_body.ApplyForce(force);
 		}
 
-		public void AddImpulse(Vector2 force)
+		public void AddImpulse(Vector2 impulse)
 		{
-			_body.ApplyLinearImpulse(force);
+			_body.ApplyLinearImpulse(impulse);
 		}
 
 		public void SetVelocity(Vector2 velc)

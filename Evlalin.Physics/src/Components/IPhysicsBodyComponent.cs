@@ -10,8 +10,8 @@ namespace Evlalin.Physics.Components
 	/// </summary>
 	public interface IPhysicsBodyComponent 
 	{
-		void AddForce(Vector2 velc);
-		void AddImpulse(Vector2 velc);
+		void AddForce(Vector2 force);
+		void AddImpulse(Vector2 impulse);
 
 		void SetVelocity(Vector2 velc);
 		void SetPosition(Vector2 newPos);

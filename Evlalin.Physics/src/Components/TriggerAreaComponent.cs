@@ -80,13 +80,13 @@ namespace Evlalin.Physics.Components
 			var width = _width ?? GameObject.Width;
 			var height = _height ?? GameObject.Height;
 			
-			var simWidth = FarseerPhysics.ConvertUnits.ToSimUnits(width/2);
-			var simHeight =FarseerPhysics.ConvertUnits.ToSimUnits(height/2);
+			var simWidth = ConvertUnits.ToSimUnits(width/2);
+			var simHeight =ConvertUnits.ToSimUnits(height/2);
 
 			Vertices verts = PolygonTools.CreateRectangle(simWidth, simHeight, new Vector2(simWidth, simHeight), GameObject.Rotation);
 			
 			_shape = new PolygonShape(verts, _density);
-			_body.SetTransform(FarseerPhysics.ConvertUnits.ToSimUnits(GameObject.X + _offsetX, GameObject.Y + _offsetY), GameObject.Rotation);
+			_body.SetTransform(ConvertUnits.ToSimUnits(GameObject.X + _offsetX, GameObject.Y + _offsetY), GameObject.Rotation);
 			_body.Friction = 0;
 
 			_fixture = _body.CreateFixture(_shape);
