@@ -95,7 +95,7 @@ namespace Evlalin.Playback
                 {
                     // The key "PlaylistMsg:<config name>[:...]" yields the text between the prefix
                     // and the next colon as the config name.
-                    string playlistConfigName = String.Join(":", k.Key.Replace(ARG_PlaylistMsg, "").Split(':')[0]);
+                    string playlistConfigName = k.Key.Replace(ARG_PlaylistMsg, "").Split(':')[0];
                     var messageArgs = Configurable.InitObject<MessageArgs>(k.Value);
                     // Every PlaylistMsg entry must deserialize to MessageArgs, otherwise
                     // initialization fails.
@@ -155,11 +155,11 @@ namespace Evlalin.Playback
             }
             else
             {
-                _curMedia = _playList.Media[(_mediaIndex)];
+                _curMedia = _playList.Media[_mediaIndex];
                 // Each segment is timed from the Update time of its load, not from the real end of
                 // the previous one.
                 _playStartTime = _curTime;
-                return _playList.Media[(_mediaIndex)];
+                return _playList.Media[_mediaIndex];
             }
         }
         #endregion
@@ -295,7 +295,7 @@ namespace Evlalin.Playback
         {
             double seconds = 0;
             // The segments after the current one, then what is left of the current one.
-            for (int i = (_mediaIndex + 1); i < _playList.Media.Count; i++)
+            for (int i = _mediaIndex + 1; i < _playList.Media.Count; i++)
             {
                 seconds += _playList.Media[i].Duration / 1000;
             }

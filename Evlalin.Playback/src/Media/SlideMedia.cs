@@ -147,7 +147,7 @@ namespace Evlalin.Playback.Media
             }
 
             drawArgs.SpriteBatch.Draw(_slideTexture,
-                            new Rectangle(0 + _evlalin.CameraXOffset, 0 + _evlalin.CameraYOffset, width, height),
+                            new Rectangle(_evlalin.CameraXOffset, _evlalin.CameraYOffset, width, height),
                             null,
                             Color.White,
                             0,
@@ -163,9 +163,9 @@ namespace Evlalin.Playback.Media
                 // 200 wide, X is 540 plus the camera offset, and this is then converted to screen
                 // space.
                 float nativeWidth = _evlalin.NativeWidth - textMeasure.X;
-                drawLoc.X = (nativeWidth / 2) + (float)_evlalin.CameraXOffset;
+                drawLoc.X = (nativeWidth / 2) + _evlalin.CameraXOffset;
                 float nativeHeight = _evlalin.NativeHeight - textMeasure.Y;
-                drawLoc.Y = (nativeHeight / 2) + (float)_evlalin.CameraYOffset;
+                drawLoc.Y = (nativeHeight / 2) + _evlalin.CameraYOffset;
                 drawArgs.SpriteBatch.DrawString(_font, _slideText, _evlalin.ConvertNativeToScreen(drawLoc), _fontColor, 0, Vector2.Zero, _evlalin.Scale, SpriteEffects.None, 1);
             }
         }
