@@ -10,9 +10,9 @@ using Microsoft.Xna.Framework;
 
 namespace GoodMorningHowDoYouFeel.Controller
 {
-    public class GMHDYFController : Evlalin.Main.EvlalinLayer
+    public class GMHDYFController : EvlalinLayer
     {
-        public GMHDYFController(Evlalin.Main.EvlalinOptions options)
+        public GMHDYFController(EvlalinOptions options)
         {
             _options = options;
 
@@ -38,8 +38,6 @@ namespace GoodMorningHowDoYouFeel.Controller
                 options.GraphicsDeviceManager.ApplyChanges();
                 CalculateViewPort(options.WindowWidth, options.WindowHeight);
             }
-
-            _options = options;
 
             /* Set up Factory and Factory Types */
             Factory = new GameObjectFactory(this);
