@@ -45,7 +45,7 @@ namespace TheSale.Manager
         int _dayCount = 1;
         int _curCash = 0;
         bool _timerRunning = false;
-        int _lastAnnoucedTime = -1;
+        int _lastAnnouncedTime = -1;
 
         Random rnd = null;
         List<Vector2> _startingPoints = null;
@@ -98,7 +98,7 @@ namespace TheSale.Manager
                 {
                     _dayTimer.Stop();
                     _dayTimer.Reset();
-                    _lastAnnoucedTime = -1;
+                    _lastAnnouncedTime = -1;
                     _world.PhysicsRunning = false;
 
                     // The balance last reported decides the outcome. Zero still counts as solvent,
@@ -209,7 +209,7 @@ namespace TheSale.Manager
                              _engine
                         );
 
-                        SlideMedia engin = new SlideMedia(
+                        SlideMedia engineering = new SlideMedia(
                             new Dictionary<string, object>
                             {
                                 { "TextureName", "Black"},
@@ -252,7 +252,7 @@ namespace TheSale.Manager
                         playlist.Children.Add(broke);
                         playlist.Children.Add(sorry);
                         playlist.Children.Add(art);
-                        playlist.Children.Add(engin);
+                        playlist.Children.Add(engineering);
                         playlist.Children.Add(music);
                         playlist.Children.Add(daySlide);
                         SetPlayerPos();
@@ -273,9 +273,9 @@ namespace TheSale.Manager
                     // The value is truncated to whole seconds and announced only when it changes.
                     // With a 90-second day, 12.7 s elapsed announces 78 once.
                     var timeRemaining = _dayLength - (int)_dayTimer.Elapsed.TotalSeconds;
-                    if (timeRemaining != _lastAnnoucedTime)
+                    if (timeRemaining != _lastAnnouncedTime)
                     {
-                        _lastAnnoucedTime = timeRemaining;
+                        _lastAnnouncedTime = timeRemaining;
 
                         //announce remaining time if not already announced
                         _engine.Disbatch("DayManager",

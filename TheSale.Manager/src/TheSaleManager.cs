@@ -3,6 +3,7 @@ using Evlalin.Main.Playback.Media;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Evlalin.Main;
+using Evlalin.Main.Audio;
 using Microsoft.Xna.Framework.Input.Touch;
 
 using Microsoft.Xna.Framework.Input;
@@ -51,21 +52,20 @@ namespace TheSale.Manager
 
             FileSystem = _options.FileSystem;
             Factory = new GameObjectFactory(this);
-            Factory.RegisterTypes<Evlalin.Main.GameObject>();
-            Factory.RegisterTypes<Evlalin.Main.Menus.IMenuItem>();
-            Factory.RegisterTypes<Evlalin.Main.Playback.IMediaPlayer>();
-            Factory.RegisterTypes<Evlalin.Dialog.IDialogManager>();
-            Factory.RegisterTypes<Evlalin.Isometric.IIsoTile>();
-            Factory.RegisterTypes<Evlalin.Physics.IPhysicsWorld>();
+            Factory.RegisterTypes<GameObject>();
+            Factory.RegisterTypes<IMenuItem>();
+            Factory.RegisterTypes<IMediaPlayer>();
+            Factory.RegisterTypes<IDialogManager>();
+            Factory.RegisterTypes<IIsoTile>();
+            Factory.RegisterTypes<IPhysicsWorld>();
 
             // ConversationManager is registered by name so that configs can create it.
             Factory.RegisterTypes<ConversationManager>();
-            SoundBank = new Evlalin.Main.Audio.SoundBank(_options.SoundEffects);
+            SoundBank = new SoundBank(_options.SoundEffects);
             LoadGameObjectConfigs(_options.GameObjectConfigs);
             LoadGameObjects(_options.GameObjects);
 
             _world = (IGameObject)GetObjectByConfigName("World");
-            var physWorld = (IPhysicsWorld)Factory.FindGameObjectByName("PhysicsWorld");
 
             OnMessage += Message;
         }
